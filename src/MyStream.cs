@@ -1,0 +1,6 @@
+/// <summary>
+/// Declares no members and holds no data.
+/// </summary>
+public class MyStream
+{
+}
