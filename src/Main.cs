@@ -37,6 +37,8 @@ public class Main : MonoBehaviour {
 
     public static bool autoShoot = false;
 
+    public static string prefabs = "prefabs/";
+
     public Text time;
 
     public static DigitalRuby.SoundManagerNamespace.SoundMn sound;
