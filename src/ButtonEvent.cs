@@ -207,7 +207,7 @@ public class ButtonEvent : MonoBehaviour
             Main.isTutorial = false;
             Gun.getGun(0).setGun(0);
             Gun.getGun(1).setGun(0);
-            Gun.getGun(2).setGun(0);
+            Gun.getGun(3).setGun(0);
             Item.getItem(2).setItem(0);
             // Items.items is read for indexes 0 to 4; empty slots are skipped.
             for(int i=0;i<5;i++){
@@ -313,7 +313,7 @@ public class ButtonEvent : MonoBehaviour
         isShotGun = false;
         isPlasma = false;
         // Main.myGun and the setWeapon index differ here: myGun 3, weapon 2. gun4 and gun5
-        // likewise use 5/3 and 4/4.
+        // likewise use 4/3 and 5/4.
         Main.myGun = 3;
         if (transform.parent.GetComponent<RectTransform>().anchoredPosition.x == xFrom)
         {
@@ -337,8 +337,8 @@ public class ButtonEvent : MonoBehaviour
             return;
         }
         isShotGun = false;
-        isPlasma = true;
-        Main.myGun = 5;
+        isPlasma = false;
+        Main.myGun = 4;
         if (transform.parent.GetComponent<RectTransform>().anchoredPosition.x == xFrom)
         {
             wayGun = 1;
@@ -360,8 +360,8 @@ public class ButtonEvent : MonoBehaviour
             return;
         }
         isShotGun = false;
-        isPlasma = false;
-        Main.myGun = 4;
+        isPlasma = true;
+        Main.myGun = 5;
         if (transform.parent.GetComponent<RectTransform>().anchoredPosition.x == xFrom)
         {
             wayGun = 1;

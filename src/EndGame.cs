@@ -45,7 +45,7 @@ public class EndGame : MonoBehaviour
                 // star counts missions completed now whose stored state, read through
                 // getCurrMissionByIndex, is not 1. It drives the level and page unlock checks.
                 // lengthMission counts every completed mission, for the star effect.
-                if (a[i] == 1 && MainUI.getCurrMissionByIndex(a[i]) != 1)
+                if (a[i] == 1 && MainUI.getCurrMissionByIndex(i) != 1)
                 {
                     star++;
                 }

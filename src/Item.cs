@@ -267,6 +267,7 @@ public class Item
                 if (i <= Item.SHIELD && Rms.loadRMSInt("itemNum" + i) == -1)
                 {
                     item.unlock();
+                    item.init();
                     item.setNum(5);
                 }
                 // Outside the tutorial every item except the magnet is unlocked. This runs before

@@ -247,6 +247,7 @@ public class Main : MonoBehaviour {
         appPath = Application.persistentDataPath;
         Time.timeScale = 1;
         end = Lib.loadGameObj( LoadResources.endUI );
+        end.name = "end";
         end.SetActive( false );
         canvas = GameObject.Find( "Game/Canvas" );
         // Auto-shoot keeps its saved setting only on the first level at difficulty 0, or once it
@@ -1160,6 +1161,7 @@ public class Main : MonoBehaviour {
 
     private void initLevel19() {
         Enemy l = GameObject.Find( "Boss" ).GetComponent<Enemy>();
+        web = GameObject.Find( "Web" ).transform;
         l.setType( 17 );
         l.setTimeDelay( 6 );
         pool.setEnemyPool( 15, 150, LoadResources.enemy[8], 10 );
@@ -1974,7 +1976,7 @@ public class Main : MonoBehaviour {
                 eachTime = 3;
                 numEnemy = 3;
             }
-            for ( int i = 0; i < 5 + level; i++ ) {
+            for ( int i = 0; i < 5 + difficult; i++ ) {
                 RandomCreate.createMonterPortal( p1.GetChild( i ), 2, 12, eachTime, numEnemy, true );
             }
 
@@ -3991,7 +3993,7 @@ public class Main : MonoBehaviour {
         Main.isTutorial = false;
         Gun.getGun( 0 ).setGun( 0 );
         Gun.getGun( 1 ).setGun( 0 );
-        Gun.getGun( 2 ).setGun( 0 );
+        Gun.getGun( 3 ).setGun( 0 );
         Item.getItem( 2 ).setItem( 0 );
         for ( int i = 0; i < 5; i++ ) {
             Item item = Item.items[i];

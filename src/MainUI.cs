@@ -1220,7 +1220,7 @@ public class MainUI : MonoBehaviour
     {
         string temstr = string.Empty;
 
-        if (levelPlanet[currPage][currLevel] != -1)
+        if (levelPlanet[p][lv] != -1)
         {
             if (lockMap[p][lv] == false)
             {

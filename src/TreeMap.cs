@@ -29,10 +29,10 @@ public class TreeMap : MonoBehaviour
         distances[ 9] = this.MediumDetailsDistance;
 
         Shader.SetGlobalColor("_TranslucencyColor", this.VertexLitTranslucencyColor);
-        Shader.SetGlobalFloat("_TranslucencyViewDependency;", 0.65f);
+        Shader.SetGlobalFloat("_TranslucencyViewDependency", 0.65f);
 
-        Shader.SetGlobalFloat("_ShadowStrength;", ShadowStrength);
-        Shader.SetGlobalFloat("_ShadowOffsetScale;", 1.0f);
+        Shader.SetGlobalFloat("_ShadowStrength", ShadowStrength);
+        Shader.SetGlobalFloat("_ShadowOffsetScale", 1.0f);
     }
     private void Update()
     {
