@@ -11,20 +11,40 @@ namespace Game.Tests
     public abstract class GameTest : IDisposable
     {
         protected readonly string dataPath;
+        /// <summary>What the game and the stand-ins logged.</summary>
+        protected readonly StringWriter log = new StringWriter();
+        readonly TextWriter console = Console.Out;
 
         protected GameTest()
         {
-            EngineLoop.Reset();
             dataPath = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
-            Environment.SetEnvironmentVariable("GAME_DATA_PATH", Path.Combine(dataPath, "data"));
             Environment.SetEnvironmentVariable("GAME_CLOUD_PATH", Path.Combine(dataPath, "cloud"));
+            NewInstall("data");
+            Console.SetOut(log);
+            Console.SetIn(new StringReader(string.Empty));
+        }
+
+        /// <summary>A new install on this machine: an empty data folder, a new process's state, the same cloud.</summary>
+        protected void NewInstall(string folder)
+        {
+            EngineLoop.Reset();
+            Environment.SetEnvironmentVariable("GAME_DATA_PATH", Path.Combine(dataPath, folder));
+            ClearStatic(typeof(Data), "instance");
+            ClearStatic(typeof(SA.Common.Pattern.Singleton<UM_GameServiceManager>), "instance");
+            ((System.Collections.IList)typeof(Fader).Assembly.GetType("Later").GetField("queue", Hidden).GetValue(null)).Clear();
             Application.platform = RuntimePlatform.Android;
             Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+            Main.isStartDemo = Main.isTutorial = MainUI.isTutorial = false;
         }
+
+        const System.Reflection.BindingFlags Hidden = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static;
+
+        static void ClearStatic(Type type, string field) { type.GetField(field, Hidden).SetValue(null, null); }
 
         public void Dispose()
         {
             EngineLoop.Reset();
+            Console.SetOut(console);
             try { Directory.Delete(dataPath, true); } catch (IOException) { }
         }
 

@@ -75,7 +75,7 @@ namespace Game.Tests
             {
                 g.AddComponent<Shop>();
                 GameObject panel = Node(g.transform, "Scroll/Panel");
-                for (int i = 0; i < 7; i++) Nodes(panel.transform, i.ToString(), 4);
+                for (int i = 0; i < 7; i++) Nodes(panel.transform, i.ToString(), 4).transform.GetChild(0).gameObject.AddComponent<ButtonEvent>();
                 for (int i = 0; i < 5; i++) Node(g.transform, "c" + i);
             });
             Prefab("prefabs/Upgrade", Upgrade);
@@ -84,9 +84,10 @@ namespace Game.Tests
                 g.AddComponent<Setting>();
                 foreach (string row in new[] { "Sound", "Music", "Language", "Service" })
                 {
-                    GameObject r = Nodes(g.transform, "Canvas/Main/" + row, 2);
+                    GameObject r = Node(g.transform, "Canvas/Main/" + row);
+                    Nodes(r.transform, "off", 2).transform.SetSiblingIndex(0);
+                    Nodes(r.transform, "on", 2);
                     Node(r.transform, "label");
-                    Node(r.transform.GetChild(1), "Text");
                 }
             });
         }
