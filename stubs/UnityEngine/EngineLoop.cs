@@ -51,11 +51,11 @@ namespace UnityEngine
             foreach (MonoBehaviour b in live)
                 if (!b.started && Live(b)) { b.started = true; Call(b, "Start"); }
             foreach (MonoBehaviour b in live)
-                if (Live(b)) Call(b, "Update");
+                if (b.started && Live(b)) Call(b, "Update");
             foreach (Coroutine co in coroutines.ToArray())
                 if (!co.done && !(co.waitingFor is WaitForEndOfFrame) && Time.frameCount >= co.resumeFrame && Time.time >= co.resumeAt) Step(co);
             foreach (MonoBehaviour b in live)
-                if (Live(b)) Call(b, "OnGUI");
+                if (b.started && Live(b)) Call(b, "OnGUI");
             foreach (Coroutine co in coroutines.ToArray())
                 if (!co.done && co.waitingFor is WaitForEndOfFrame) Step(co);
             coroutines.RemoveAll(c => c.done);

@@ -75,7 +75,12 @@ namespace Game.Tests
             {
                 g.AddComponent<Shop>();
                 GameObject panel = Node(g.transform, "Scroll/Panel");
-                for (int i = 0; i < 7; i++) Nodes(panel.transform, i.ToString(), 4).transform.GetChild(0).gameObject.AddComponent<ButtonEvent>();
+                for (int i = 0; i < 7; i++)
+                {
+                    GameObject item = Nodes(panel.transform, i.ToString(), 4);
+                    item.transform.GetChild(0).gameObject.AddComponent<ButtonEvent>();
+                    Node(item.transform, "more");
+                }
                 for (int i = 0; i < 5; i++) Node(g.transform, "c" + i);
             });
             Prefab("prefabs/Upgrade", Upgrade);

@@ -125,5 +125,157 @@ namespace Game.Tests
             Assert.Equal("63900000000", Rms.loadRMSString("waitReward"));
             Assert.Equal(1, Rms.loadRMSInt("LoadGame"));
         }
+    
+        ButtonEvent ShopButton(int product)
+        {
+            return MainUI.shop.transform.Find("Scroll/Panel").GetChild(product).GetChild(0).GetComponent<ButtonEvent>();
+        }
+
+        [Fact]
+        public void ShopPurchasesAreUnpaidUnlessApprovedAndTheFirstBuyBonusComesOnce()
+        {
+            MainUI menu = OpenMenu();
+            menu.goToShop();
+            Run(1);
+            ShopButton(0).buy();
+            Assert.NotNull(GameObject.Find("InApp"));
+            Run(0.2f);
+            Assert.Null(GameObject.Find("InApp"));
+            Assert.Equal(0, (int)Upgrade.totalMoney);
+            Assert.Equal(-1, Rms.loadRMSInt("more1"));
+
+            UM_InAppPurchaseManager.Client.ApproveNextPurchase("shoot_nap100");
+            ShopButton(0).buy();
+            Run(0.2f);
+            Assert.Equal(200000, (int)Upgrade.totalMoney);
+            UM_InAppPurchaseManager.Client.ApproveNextPurchase("shoot_nap100");
+            ShopButton(0).buy();
+            Run(0.2f);
+            Assert.Equal(300000, (int)Upgrade.totalMoney);
+            Assert.Equal("300000", Rms.loadRMSString("money"));
+
+            Assert.True(ShopButton(3).GetComponent<Button>().enabled);
+            UM_InAppPurchaseManager.Client.ApproveNextPurchase("shoot_ads");
+            ShopButton(3).buy();
+            Run(0.2f);
+            Assert.True(InApp.alreadyRemoveAds);
+            Assert.Equal(1, Rms.loadRMSInt("shoot_ads"));
+            Assert.False(ShopButton(3).GetComponent<Button>().enabled);
+        }
+
+        [Fact]
+        public void RestoreFindsNothingAndOfflineTheShopOnlyHints()
+        {
+            MainUI menu = OpenMenu();
+            menu.goToShop();
+            Run(1);
+            ShopButton(4).restorePurchase();
+            Assert.NotNull(GameObject.Find("InApp"));
+            Run(0.2f);
+            Assert.Null(GameObject.Find("InApp"));
+            Assert.False(InApp.alreadyX2Money);
+
+            Application.internetReachability = NetworkReachability.NotReachable;
+            ShopButton(4).buy();
+            Assert.Null(GameObject.Find("InApp"));
+            Run(2);
+            Assert.True(Shows(AllText.internet));
+            Assert.Equal(-1, Rms.loadRMSInt("shoot_x2money"));
+        }
+
+        [Fact]
+        public void RewardedVideoGrantsCoinsOnceACooldown()
+        {
+            MainUI menu = OpenMenu();
+            menu.goToChar();
+            Run(1);
+            Upgrade upgrade = MainUI.charactor.GetComponent<Upgrade>();
+            upgrade.showVideoReward();
+            Run(0.2f);
+            int reward = (int)Upgrade.totalMoney;
+            Assert.InRange(reward, 2000, 6999);
+            Assert.NotEmpty(Rms.loadRMSString("waitReward"));
+            upgrade.showVideoReward();
+            Run(0.2f);
+            Assert.Equal(reward, (int)Upgrade.totalMoney);
+        }
+
+        [Fact]
+        public void EveryFourthMenuEntryShowsAnInterstitialUnlessAdsWereRemoved()
+        {
+            ButtonEvent.deadCount = 3;
+            OpenMenu();
+            Assert.Contains("Ads: interstitial shown", log.ToString());
+            Assert.Equal(0f, GameObject.Find("Main Camera").GetComponent<AudioSource>().volume);
+            Assert.NotNull(GameObject.Find("Admob"));
+            Run(15);
+            Assert.Null(GameObject.Find("Admob"));
+
+            NewInstall("second");
+            Rms.saveRMSInt("shoot_ads", 1);
+            ButtonEvent.deadCount = 3;
+            OpenMenu();
+            Assert.Null(GameObject.Find("Admob"));
+        }
+
+        [Fact]
+        public void LeaderboardListsTheSubmittedStarTotalAndKeepsTheBest()
+        {
+            Rms.saveRMSInt("serviceOff", 1);
+            Rms.saveRMSInt("star0-0-0", 3);
+            UM_GameServiceManager.Instance.Connect();
+            Run(0.1f);
+            MainUI menu = OpenMenu();
+            Assert.Contains("Analytics event: Star count | star= 3", log.ToString());
+            menu.gotoTop();
+            Run(0.5f);
+            Transform rows = MainUI.top.transform.GetChild(0);
+            Assert.Equal("3", rows.GetChild(0).GetChild(1).GetComponent<Text>().text);
+            Assert.Equal("3", rows.GetChild(1).GetChild(1).GetComponent<Text>().text);
+            Assert.Equal(UM_GameServiceManager.Instance.Player.Name, rows.GetChild(1).GetChild(0).GetComponent<Text>().text);
+
+            LeaderBoard.submitScore(1);
+            Run(0.1f);
+            Assert.Equal(3, UM_GameServiceManager.Instance.GetCurrentPlayerScore(LeaderBoard.leaderBoard_Id, UM_TimeSpan.ALLTIME, UM_CollectionType.GLOBAL).LongScore);
+        }
+
+        [Fact]
+        public void SettingsSwitchSoundMusicLanguageAndService()
+        {
+            MainUI menu = OpenMenu();
+            menu.gotToSetting();
+            Run(0.1f);
+            Setting setting = MainUI.setting.GetComponent<Setting>();
+            setting.soundOff();
+            Assert.True(Setting.isSoundOff);
+            Assert.Equal(1, Rms.loadRMSInt("soundOff"));
+            setting.soundOn();
+            Assert.Equal(-1, Rms.loadRMSInt("soundOff"));
+            setting.musicOff();
+            Assert.False(GameObject.Find("Main Camera").GetComponent<AudioSource>().enabled);
+            Assert.Equal(1, Rms.loadRMSInt("musicOff"));
+
+            int language = AllText.language;
+            setting.changeLanguage();
+            Assert.NotEqual(language, AllText.language);
+            string money = AllText.money;
+            typeof(AllText).TypeInitializer.Invoke(null, null);
+            Assert.Equal(money, AllText.money);
+            setting.changeLanguage();
+            Assert.Equal(language, AllText.language);
+
+            Application.internetReachability = NetworkReachability.NotReachable;
+            setting.serviceOn();
+            Assert.True(Setting.isServiceOff);
+            Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+            setting.serviceOn();
+            Run(0.1f);
+            Assert.False(Setting.isServiceOff);
+            Assert.True(UM_GameServiceManager.Instance.IsConnected);
+            Assert.Equal(1, Rms.loadRMSInt("serviceOff"));
+            setting.serviceOff();
+            Assert.False(UM_GameServiceManager.Instance.IsConnected);
+            Assert.Equal(-1, Rms.loadRMSInt("serviceOff"));
+        }
     }
 }
