@@ -143,14 +143,18 @@ namespace UnityEngine
                 methods[key] = m;
             }
             if (m == null) return;
+            // As in Unity, an exception in a message is logged and the frame goes on.
             try { m.Invoke(b, null); }
-            catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
+            catch (TargetInvocationException e) { Debug.LogError(e.InnerException); }
         }
 
         internal static void Step(Coroutine co)
         {
             if (co.owner.destroyed || !co.owner.gameObject.activeInHierarchy) { co.done = true; return; }
-            if (!co.routine.MoveNext()) { co.done = true; return; }
+            bool more;
+            try { more = co.routine.MoveNext(); }
+            catch (Exception e) { Debug.LogError(e); more = false; }
+            if (!more) { co.done = true; return; }
             co.waitingFor = co.routine.Current;
             co.resumeAt = co.waitingFor is WaitForSeconds w ? Time.time + w.seconds : float.NegativeInfinity;
             co.resumeFrame = Time.frameCount + 1;

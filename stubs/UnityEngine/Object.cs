@@ -160,8 +160,10 @@ namespace UnityEngine
 
         public T[] GetComponentsInChildren<T>()
         {
+            // Inactive objects are skipped on the way down; the shipped game finds components
+            // below an object whose parent is inactive (the upgrade screen's level effect).
             var list = new List<T>();
-            if (activeInHierarchy) Collect(this, list);
+            Collect(this, list);
             return list.ToArray();
         }
 

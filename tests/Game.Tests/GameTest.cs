@@ -32,9 +32,14 @@ namespace Game.Tests
             ClearStatic(typeof(Data), "instance");
             ClearStatic(typeof(SA.Common.Pattern.Singleton<UM_GameServiceManager>), "instance");
             ((System.Collections.IList)typeof(Fader).Assembly.GetType("Later").GetField("queue", Hidden).GetValue(null)).Clear();
+            ((System.Collections.IList)typeof(Fader).GetField("steps", Hidden).GetValue(null)).Clear();
             Application.platform = RuntimePlatform.Android;
             Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-            Main.isStartDemo = Main.isTutorial = MainUI.isTutorial = false;
+            Gun.guns = null;
+            Item.items = null;
+            Main.isStartDemo = Main.isTutorial = MainUI.isTutorial = Upgrade.isFinishTutorial = false;
+            typeof(Upgrade).GetField("currSecondWait", Hidden).SetValue(null, 0L);
+            typeof(Upgrade).GetField("currSecondWaitReward", Hidden).SetValue(null, 0L);
         }
 
         const System.Reflection.BindingFlags Hidden = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static;

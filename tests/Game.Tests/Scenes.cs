@@ -117,8 +117,10 @@ namespace Game.Tests
             Node(panel, "Char/hp2");
             Transform detail = Node(panel, "Detail").transform;
             Nodes(detail, "DetailItem/Level/0", 10);
-            foreach (string n in new[] { "Name", "Text", "Update/time", "Update/money", "Update/focus", "DetailItem/Level/1", "DetailItem/Info", "DetailItem/Buy", "Item", "Weapon" })
+            foreach (string n in new[] { "Name", "Text", "Update/time", "Update/money", "Update/focus", "DetailItem/Level/1", "DetailItem/Info", "DetailItem/Buy" })
                 Node(detail, n);
+            Nodes(detail, "Item", 2);
+            Nodes(detail, "Weapon", 2);
             GameObject bars = Node(detail, "DetailWp");
             for (int i = 0; i < 5; i++)
             {
@@ -127,7 +129,7 @@ namespace Game.Tests
                 bar.transform.GetChild(1).gameObject.AddComponent<FillImage>();
                 bar.transform.GetChild(3).gameObject.AddComponent<FillImage>();
             }
-            Node(bars.transform, "Lv/eff");
+            Node(bars.transform, "Lv/eff").AddComponent<ParticleSystem>();
             foreach (string n in new[] { "UpdateHp/time", "UpdateHp/money", "Reward/time", "Money", "Back/0", "focus" })
                 Node(panel, n);
             Nodes(g.transform, "Item", 5);
@@ -148,6 +150,7 @@ namespace Game.Tests
             GameObject main = Node(null, "Main");
             main.AddComponent<Canvas>();
             main.AddComponent<SoundMn>();
+            main.AddComponent<UnityEngine.UI.GraphicRaycaster>();
             main.AddComponent<MainUI>();
             foreach (string b in new[] { "left", "right", "Play", "Rank", "Shop", "Setting", "Tool" })
                 Nodes(main.transform, "Button/" + b, 2);
