@@ -124,8 +124,13 @@ namespace UnityEngine
         public IEnumerator GetEnumerator() { return new List<Transform>(children).GetEnumerator(); }
     }
 
+    /// <summary>Anchored at its parent's centre: the anchored position is the local position's x and y.</summary>
     public sealed class RectTransform : Transform
     {
-        public Vector2 anchoredPosition { get; set; }
+        public Vector2 anchoredPosition
+        {
+            get { return localPosition; }
+            set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
+        }
     }
 }
