@@ -158,22 +158,25 @@ namespace UnityEngine
             return all.Length > 0 ? all[0] : default(T);
         }
 
+        /// <summary>
+        /// The object's own components, then those of its active children, depth first. The game
+        /// relies on finding the components of an object that is not active yet (an effect is
+        /// restarted before it is shown).
+        /// </summary>
         public T[] GetComponentsInChildren<T>()
         {
-            // Inactive objects are skipped on the way down; the shipped game finds components
-            // below an object whose parent is inactive (the upgrade screen's level effect).
             var list = new List<T>();
-            Collect(this, list);
+            Collect(this, list, activeInHierarchy);
             return list.ToArray();
         }
 
-        static void Collect<T>(GameObject go, List<T> list)
+        static void Collect<T>(GameObject go, List<T> list, bool withChildren)
         {
-            if (!go.m_active) return;
             foreach (Component c in go.components)
                 if (c is T t && !c.destroyed) list.Add(t);
+            if (!withChildren) return;
             foreach (Transform child in go.transform.children)
-                Collect(child.gameObject, list);
+                if (child.gameObject.m_active) Collect(child.gameObject, list, true);
         }
 
         public T GetComponentInParent<T>()

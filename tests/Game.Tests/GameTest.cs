@@ -22,6 +22,7 @@ namespace Game.Tests
             NewInstall("data");
             Console.SetOut(log);
             Console.SetIn(new StringReader(string.Empty));
+            UnityEngine.Random.InitState(1);
         }
 
         /// <summary>A new install on this machine: an empty data folder, a new process's state, the same cloud.</summary>

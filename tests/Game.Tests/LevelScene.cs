@@ -44,13 +44,11 @@ namespace Game.Tests
 
         static void Player(GameObject g)
         {
-            GameObject player = new GameObject("player");
-            player.transform.SetParent(g.transform);
-            player.layer = 9;
-            player.AddComponent<CapsuleCollider>();
-            player.AddComponent<SphereCollider>().radius = 2;
-            Scenes.Node(player.transform, "shadow");
-            player.AddComponent<Player>();
+            g.layer = 9;
+            g.AddComponent<CapsuleCollider>();
+            g.AddComponent<SphereCollider>().radius = 2;
+            Scenes.Node(g.transform, "shadow");
+            g.AddComponent<Player>();
         }
 
         /// <summary>The player's model: bones with the missile box, five weapons, the shield.</summary>
@@ -81,7 +79,13 @@ namespace Game.Tests
                 Scenes.Node(canvas, n);
             canvas.Find("Auto").gameObject.AddComponent<ButtonEvent>();
             Scenes.Node(canvas, "Splash").AddComponent<SplashColor>();
-            Scenes.Nodes(canvas, "Mission", 4);
+            GameObject missions = Scenes.Node(canvas, "Mission");
+            for (int i = 0; i < 4; i++)
+            {
+                GameObject icon = Scenes.Node(missions.transform, i.ToString());
+                Scenes.Node(icon.transform, "failed").AddComponent<FocusEff>();
+                Scenes.Node(icon.transform, "done");
+            }
             foreach (string stick in new[] { "Stick1", "Stick2" })
                 Scenes.Nodes(canvas, stick, 2).AddComponent<JoyStick>();
             GameObject items = Scenes.Node(canvas, "item");
@@ -138,7 +142,11 @@ namespace Game.Tests
             Scenes.Prefab("prefabs/mainPlayer", Player);
             Scenes.Prefab("prefabs/ship", g => Scenes.Node(g.transform, "body/door"));
             Scenes.Prefab("prefabs/player", Model);
-            Scenes.Prefab("prefabs/child", g => Scenes.Node(g.transform, "body"));
+            Scenes.Prefab("prefabs/child", g =>
+            {
+                Scenes.Node(g.transform, "body");
+                Effect(Scenes.Node(g.transform, "Heal"));
+            });
             Scenes.Prefab("prefabs/endUI", End);
             Scenes.Prefab("prefabs/diaglog", g => Scenes.Node(g.transform, "Hint/Text").AddComponent<TextMove>());
             Scenes.Prefab("prefabs/missionComplete", g => Scenes.Node(g.transform, "Text"));

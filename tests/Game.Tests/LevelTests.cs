@@ -1,19 +1,186 @@
 using UnityEngine;
+using UnityEngine.EventSystems;
 using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Playing a level (jobs 3, 4, 7-13, 22-24).</summary>
+    /// <summary>Playing a level (jobs 3, 4, 7-13, 22).</summary>
     public class LevelTests : GameTest
     {
-        [Fact]
-        public void LevelStarts()
+        string loaded;
+
+        Main StartLevel(int level)
         {
-            Main main = LevelScene.Build(1);
+            EngineLoop.RegisterScene("main", () => loaded = "main");
+            EngineLoop.RegisterScene("level" + level, () => loaded = "level" + level);
+            Main.isInitShip = true;
+            Main main = LevelScene.Build(level);
+            Run(0.1f);
+            return main;
+        }
+
+        /// <summary>The landing is skipped with the Skip button, as a player would.</summary>
+        Main Play(int level)
+        {
+            Main main = StartLevel(level);
+            GameObject.Find("Skip").GetComponent<ButtonEvent>().skip();
+            Run(2);
+            return main;
+        }
+
+        /// <summary>Holds a stick as a thumb would; released sticks let the game slow time down.</summary>
+        static void Hold(JoyStick stick)
+        {
+            stick.OnPointerDown(new PointerEventData { position = new Vector2(0, 100) });
+        }
+
+        static T Hud<T>(string path) where T : Component
+        {
+            return GameObject.Find("Game").transform.Find("Canvas/" + path).GetComponent<T>();
+        }
+
+        static Enemy Spawn(Vector3 up)
+        {
+            GameObject m = Main.pool.getEnemyPool(0);
+            m.transform.position = up.normalized * 20f;
+            m.transform.rotation = Quaternion.FromToRotation(Vector3.up, up);
+            m.GetComponentInChildren<Enemy>().setType(0);
+            return m.GetComponentInChildren<Enemy>();
+        }
+
+        [Fact]
+        public void ShipLandsThePlayerAndTheSkipButtonDoesItAtOnce()
+        {
+            StartLevel(1);
+            Assert.False(Main.getInstance().getCanvas().activeSelf);
+            Assert.False(Main.p.getTransform().gameObject.activeSelf);
             Run(40);
-            System.IO.File.WriteAllText("/tmp/state.txt", "ship=" + Main.shipAction + " p=" + Main.p.transform.position + " hp=" + Main.p.getHp());
-            System.IO.File.WriteAllText("/tmp/log.txt", log.ToString());
-            Assert.DoesNotContain("Error", log.ToString());
+            Assert.True(Main.getInstance().getCanvas().activeSelf);
+            Assert.True(Main.p.getTransform().gameObject.activeSelf);
+
+            NewInstall("second");
+            Play(1);
+            Assert.True(Main.getInstance().getCanvas().activeSelf);
+            Assert.Null(GameObject.Find("Skip"));
+        }
+
+        [Fact]
+        public void PlayerWalksOverThePlanetAndItsShotsTakeAnEnemysHp()
+        {
+            Play(1);
+            Vector3 start = Main.p.transform.position;
+            Hold(Main.joyStickMove);
+            Run(1);
+            Main.joyStickMove.OnPointerUp(new PointerEventData());
+            Assert.True(Vector3.Distance(start, Main.p.transform.position) > 5);
+            Assert.InRange(Main.p.transform.position.magnitude, 19.5f, 21.5f);
+
+            Enemy enemy = Spawn(Main.p.transform.position + Main.p.transform.forward * 6);
+            int hp = enemy.getHp();
+            Hold(Main.joyStickShoot);
+            Run(2);
+            Assert.True(enemy.getHp() < hp);
+        }
+
+        [Fact]
+        public void GunBarSwitchesTheGunAndTheModelAndRefusesALockedSlot()
+        {
+            Rms.saveRMSInt("gunUnlock", 6);
+            Play(1);
+            Transform list = Hud<Transform>("MainGun/ListGun");
+            list.GetChild(3).GetComponent<ButtonEvent>().gun4();
+            Assert.Equal(4, Main.myGun);
+            Assert.True(Main.p.chainsaw != null);
+            list.GetChild(4).GetComponent<ButtonEvent>().gun5();
+            Assert.Equal(5, Main.myGun);
+
+            NewInstall("second");
+            Play(1);
+            list = Hud<Transform>("MainGun/ListGun");
+            list.GetChild(1).GetComponent<ButtonEvent>().gun2();
+            Assert.Equal(0, Main.myGun);
+        }
+
+        [Fact]
+        public void ItemsAreSpentWithTheirCountsAndCooldownsBlockReuse()
+        {
+            Rms.saveRMSInt("itemNum3", 2);
+            Play(1);
+            Main.p.setHp(50);
+            ButtonEvent cure = Hud<ButtonEvent>("item/1");
+            int cures = Item.getItem(1).getNum();
+            cure.useHP();
+            Assert.Equal(cures - 1, Item.getItem(1).getNum());
+            Assert.True(Main.p.getHp() > 50);
+            Main.p.setHp(50);
+            Run(0.1f);
+            cure.useHP();
+            Assert.Equal(cures - 1, Item.getItem(1).getNum());
+            Hold(Main.joyStickMove);
+            Run(Item.getItem(1).getCoolDown() + 0.5f);
+            cure.useHP();
+            Assert.Equal(cures - 2, Item.getItem(1).getNum());
+            Assert.Equal(cures - 2, Rms.loadRMSInt("itemNum1"));
+
+            int shields = Item.getItem(2).getNum();
+            Hud<ButtonEvent>("item/2").useShield();
+            Assert.Equal(shields - 1, Item.getItem(2).getNum());
+            int hp = Main.p.getHp();
+            Main.p.hitHp(30, Main.p.transform.position, Main.p.transform.rotation);
+            Assert.Equal(hp, Main.p.getHp());
+
+            int grenades = Item.getItem(0).getNum();
+            Hud<ButtonEvent>("item/0").throwBomb();
+            Assert.Equal(grenades - 1, Item.getItem(0).getNum());
+
+            Hud<ButtonEvent>("item/3").useEnergy();
+            Assert.Equal(1, Item.getItem(3).getNum());
+            Run(5);
+            Assert.True(Time.timeScale < 0.5f);
+        }
+
+        [Fact]
+        public void WavesSpawnAndAKilledEnemyDropsCoinsThatTheMagnetPullsIn()
+        {
+            Rms.saveRMSInt("itemLevel4", 10);
+            Rms.saveRMSInt("charLevel", 20);
+            Play(1);
+            Hold(Main.joyStickMove);
+            Run(15);
+            Assert.NotNull(Main.pool.getNearestEnemy(1000));
+            float money = Main.getMoneyOnMap();
+            // Each kill drops up to two coins, so a few kills drop some.
+            for (int i = 0; i < 8; i++)
+            {
+                Enemy enemy = Spawn(Main.p.transform.position + Main.p.transform.forward * 2);
+                Run(0.1f);
+                enemy.hitHp(1000000, enemy.transform.position, enemy.transform.rotation);
+            }
+            Run(3);
+            Assert.True(Main.getMoneyOnMap() > money);
+        }
+
+        [Fact]
+        public void PauseResumeRestartAndHome()
+        {
+            Play(1);
+            ButtonEvent pause = Hud<ButtonEvent>("Auto");
+            pause.pauseGame();
+            Assert.Equal(0.01f, Time.timeScale);
+            Assert.NotNull(GameObject.Find("pause"));
+            GameObject.Find("pause").GetComponentInChildren<ButtonEvent>().resumeGame();
+            Assert.Equal(1f, Time.timeScale);
+            Run(0.1f);
+            Assert.Null(GameObject.Find("pause"));
+
+            pause.resetGame();
+            Run(1.5f);
+            Assert.Equal("level1", loaded);
+            loaded = null;
+            Play(1);
+            Hud<ButtonEvent>("Auto").home();
+            Run(1.5f);
+            Assert.Equal("main", loaded);
         }
     }
 }
