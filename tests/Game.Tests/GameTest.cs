@@ -36,6 +36,9 @@ namespace Game.Tests
             ((System.Collections.IList)typeof(Fader).GetField("steps", Hidden).GetValue(null)).Clear();
             Application.platform = RuntimePlatform.Android;
             Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+            Main.shipAction = 0;
+            Main.startShip = false;
+            Main.isInitShip = true;
             Gun.guns = null;
             Item.items = null;
             Main.isStartDemo = Main.isTutorial = MainUI.isTutorial = Upgrade.isFinishTutorial = false;

@@ -75,7 +75,8 @@ namespace Game.Tests
         {
             Transform canvas = Scenes.Node(g.transform, "Canvas").transform;
             canvas.gameObject.AddComponent<Canvas>();
-            foreach (string n in new[] { "Auto/on", "Money1/coin", "Hp/Hp", "Arrow", "BossHp/Hp", "Time", "Pause", "IconGun/ArrowPos", "IconGun2/ArrowPos" })
+            foreach (string n in new[] { "Auto/on", "Money1/coin", "Money1/1", "Money1/2", "Money1/3", "Money1/ArrowPos", "Hp/Hp", "Hp/bg", "Hp/glow", "Hp/ArrowPos",
+                "Arrow", "BossHp/Hp", "Time", "Pause", "IconGun/ArrowPos", "IconGun2/ArrowPos" })
                 Scenes.Node(canvas, n);
             canvas.Find("Auto").gameObject.AddComponent<ButtonEvent>();
             Scenes.Node(canvas, "Splash").AddComponent<SplashColor>();
@@ -87,7 +88,12 @@ namespace Game.Tests
                 Scenes.Node(icon.transform, "done");
             }
             foreach (string stick in new[] { "Stick1", "Stick2" })
-                Scenes.Nodes(canvas, stick, 2).AddComponent<JoyStick>();
+            {
+                GameObject js = Scenes.Nodes(canvas, stick, 2);
+                Scenes.Node(js.transform, "ArrowPos");
+                Scenes.Node(js.transform, "hint");
+                js.AddComponent<JoyStick>();
+            }
             GameObject items = Scenes.Node(canvas, "item");
             for (int i = 0; i < 4; i++)
             {
@@ -95,6 +101,7 @@ namespace Game.Tests
                 Scenes.Node(item.transform, "bg");
                 Scenes.Node(item.transform, "fill");
                 Scenes.Node(item.transform, "focus").AddComponent<FocusEff>();
+                Scenes.Node(item.transform, "ArrowPos");
                 item.AddComponent<Cooldown>();
                 item.AddComponent<ButtonEvent>();
                 if (i == 0) item.AddComponent<JoyStick>();
@@ -107,6 +114,8 @@ namespace Game.Tests
                 Scenes.Node(slot.transform, "reload");
                 slot.AddComponent<ButtonEvent>();
             }
+            Scenes.Node(canvas, "MainGun/1");
+            Scenes.Node(canvas, "MainGun/2");
             Scenes.Node(g.transform, "UI/FPS");
             Scenes.Node(g.transform, "Enemy");
             Scenes.Node(g.transform, "Damage/flash").AddComponent<BloodFlash>();
@@ -156,8 +165,13 @@ namespace Game.Tests
             Scenes.Prefab("prefabs/Demo", g =>
             {
                 g.AddComponent<Demo>();
-                for (int i = 0; i < 5; i++) Scenes.Nodes(g.transform, "group" + i, 2);
-                Scenes.Node(g.transform, "Skip").AddComponent<ButtonEvent>();
+                for (int i = 0; i < 5; i++)
+                {
+                    Transform group = new GameObject("group" + i).transform;
+                    group.SetParent(g.transform);
+                    for (int j = 0; j < 2; j++) new GameObject("line" + j).AddComponent<Text>().transform.SetParent(group);
+                }
+                new GameObject("Skip").AddComponent<ButtonEvent>().transform.SetParent(g.transform);
             });
         }
 

@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
@@ -13,7 +14,6 @@ namespace Game.Tests
         {
             EngineLoop.RegisterScene("main", () => loaded = "main");
             EngineLoop.RegisterScene("level" + level, () => loaded = "level" + level);
-            Main.isInitShip = true;
             Main main = LevelScene.Build(level);
             Run(0.1f);
             return main;
@@ -177,10 +177,149 @@ namespace Game.Tests
             Run(1.5f);
             Assert.Equal("level1", loaded);
             loaded = null;
-            Play(1);
+            // The restarted level skips the landing.
+            StartLevel(1);
+            Assert.Null(GameObject.Find("Skip"));
+            Assert.True(Main.getInstance().getCanvas().activeSelf);
             Hud<ButtonEvent>("Auto").home();
-            Run(1.5f);
+            Run(2);
             Assert.Equal("main", loaded);
+        }
+
+        static bool Shows(string text)
+        {
+            foreach (Text t in Object.FindObjectsOfType(typeof(Text)))
+                if (t.text == text) return true;
+            return false;
+        }
+
+        [Fact]
+        public void StoryIntroShowsItsLinesInTurnThenStartsTheTutorial()
+        {
+            Main.isStartDemo = Main.isTutorial = true;
+            StartLevel(0);
+            Transform demo = GameObject.Find("Demo").transform;
+            Run(1.5f);
+            Assert.Equal(AllText.demo[0], demo.GetChild(0).GetChild(0).GetComponent<Text>().text);
+            Assert.True(demo.GetChild(0).GetChild(0).gameObject.activeSelf);
+            Assert.False(demo.GetChild(0).GetChild(1).gameObject.activeSelf);
+            Assert.False(demo.GetChild(1).gameObject.activeSelf);
+            Run(9);
+            Assert.True(demo.GetChild(1).gameObject.activeSelf);
+            for (int i = 0; i < 60 && Rms.loadRMSInt("demo") != 1; i++) Run(1);
+            Assert.Equal(1, Rms.loadRMSInt("demo"));
+            Assert.False(Main.isStartDemo);
+            Run(0.8f);
+            Assert.Null(GameObject.Find("Demo"));
+            Assert.True(Shows(AllText.b0[0]));
+        }
+
+        [Fact]
+        public void SkippingTheIntroMarksItSeen()
+        {
+            Main.isStartDemo = Main.isTutorial = true;
+            StartLevel(0);
+            GameObject.Find("Demo/Skip").GetComponent<ButtonEvent>().skipDemo();
+            Run(5);
+            Assert.Equal(1, Rms.loadRMSInt("demo"));
+            Assert.Null(GameObject.Find("Demo"));
+        }
+
+        [Fact]
+        public void TutorialWalksItsStepsFromMovingToTheCure()
+        {
+            Main.isTutorial = true;
+            StartLevel(0);
+            Run(25);
+            Assert.True(Shows(AllText.tut1[0]));
+            Hold(Main.joyStickMove);
+            Run(2.5f);
+            Main.joyStickMove.OnPointerUp(new PointerEventData());
+            Run(1.5f);
+            Assert.True(Shows(AllText.tut1[1]));
+            Hold(Main.joyStickShoot);
+            Run(2);
+            Main.joyStickShoot.OnPointerUp(new PointerEventData());
+            Run(13);
+            Assert.True(Shows(AllText.tut1[4]));
+            Hud<ButtonEvent>("MainGun/ListGun/1").gun2();
+            Run(1.5f);
+            Assert.True(Shows(AllText.tut1[5]));
+            Hud<ButtonEvent>("item/0").throwBomb();
+            Run(1.5f);
+            Assert.True(Shows(AllText.tut1[6]));
+            Main.p.setHp(500);
+            Hud<ButtonEvent>("item/1").useHP();
+            Run(1.5f);
+            Assert.True(Shows(AllText.tut1[7]));
+        }
+
+        [Fact]
+        public void SkippingTheTutorialGoesToTheMenuAndResetsItsGuns()
+        {
+            Main.isTutorial = true;
+            StartLevel(0);
+            Assert.Equal(15, Gun.getGun(3).getLevel());
+            GameObject.Find("Skip").GetComponent<ButtonEvent>().skip();
+            Run(2);
+            Assert.Equal("main", loaded);
+            Assert.True(MainUI.isTutorial);
+            Assert.False(Main.isTutorial);
+            Assert.Equal(0, Gun.getGun(3).getLevel());
+            Assert.Equal(0, Gun.getGun(0).getLevel());
+        }
+
+        /// <summary>The menu's Play loads the level, as the game goes from one scene to the next.</summary>
+        Main PlayFromTheMenu()
+        {
+            EngineLoop.RegisterScene("level1", () => LevelScene.Build(1));
+            Scenes.Menu();
+            Run(1);
+            GameObject.Find("Main").GetComponent<MainUI>().playerGame();
+            Run(4);
+            GameObject.Find("Skip").GetComponent<ButtonEvent>().skip();
+            Run(2);
+            return Main.getInstance();
+        }
+
+        [Fact]
+        public void WinPaysCoinsTimesMissionsDoubledWithTheX2FlagAndRecordsThem()
+        {
+            Rms.saveRMSInt("shoot_x2money", 1);
+            PlayFromTheMenu();
+            Main.addMoneyOnMap(100);
+            Main.getInstance().setCurrMaxTime();
+            Hold(Main.joyStickShoot);
+            Run(30);
+            Assert.True(Main.getInstance().end.activeSelf);
+            Assert.True(Main.getInstance().end.GetComponent<EndGame>().isWin);
+            // With no enemy left when the waves stop, all four missions are done.
+            Assert.Equal(100 * 4 * 2, (int)Upgrade.totalMoney);
+            Assert.Equal(1, Rms.loadRMSInt("missionComplete"));
+            Assert.Equal(1, Rms.loadRMSInt("m0"));
+            Assert.Equal(1, Rms.loadRMSInt("m3"));
+            Assert.Equal(1, Rms.loadRMSInt("jumToNextLevel"));
+        }
+
+        static System.Collections.IEnumerator LethalHit()
+        {
+            yield return null;
+            Main.p.hitHp(100000, Main.p.transform.position, Main.p.transform.rotation);
+        }
+
+        [Fact]
+        public void LossKeepsHalfTheCoinsAndRecordsNoMission()
+        {
+            PlayFromTheMenu();
+            Main.addMoneyOnMap(100);
+            // The lethal hit lands late in a frame, as an enemy's coroutine would land it.
+            Main.getInstance().StartCoroutine(LethalHit());
+            Run(3);
+            Assert.True(Main.getInstance().end.activeSelf);
+            Assert.False(Main.getInstance().end.GetComponent<EndGame>().isWin);
+            Assert.Equal(50, (int)Upgrade.totalMoney);
+            Assert.Equal(-1, Rms.loadRMSInt("missionComplete"));
+            Assert.Equal(-1, Rms.loadRMSInt("jumToNextLevel"));
         }
     }
 }
