@@ -83,6 +83,36 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void EveryGunOfTheBarFiresAtItsTypeAndHurtsAnEnemy()
+        {
+            for (int slot = 0; slot < 5; slot++)
+            {
+                NewInstall("slot" + slot);
+                Rms.saveRMSInt("gunUnlock", 6);
+                Play(1);
+                ButtonEvent button = Hud<Transform>("MainGun/ListGun").GetChild(slot).GetComponent<ButtonEvent>();
+                typeof(ButtonEvent).GetMethod("gun" + (slot + 1)).Invoke(button, null);
+                Enemy enemy = Spawn(Main.p.transform.position + Main.p.child.forward * 4);
+                int hp = enemy.getHp();
+                Hold(Main.joyStickShoot);
+                Run(2);
+                Assert.True(enemy.getHp() < hp, "gun slot " + slot);
+            }
+        }
+
+        [Fact]
+        public void LevelRunsAt60FramesA55OnIPhoneWithoutVSync()
+        {
+            StartLevel(1);
+            Assert.Equal(60, Application.targetFrameRate);
+            Assert.Equal(0, QualitySettings.vSyncCount);
+            NewInstall("second");
+            Application.platform = RuntimePlatform.IPhonePlayer;
+            StartLevel(1);
+            Assert.Equal(55, Application.targetFrameRate);
+        }
+
+        [Fact]
         public void GunBarSwitchesTheGunAndTheModelAndRefusesALockedSlot()
         {
             Rms.saveRMSInt("gunUnlock", 6);
