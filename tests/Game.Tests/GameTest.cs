@@ -62,6 +62,14 @@ namespace Game.Tests
             for (float t = 0; t < seconds; t += 1f / 60f) EngineLoop.RunFrame(1f / 60f);
         }
 
+        /// <summary>Whether a text of the scene reads exactly this.</summary>
+        protected static bool Shows(string text)
+        {
+            foreach (UnityEngine.UI.Text t in UnityEngine.Object.FindObjectsOfType(typeof(UnityEngine.UI.Text)))
+                if (t.text == text) return true;
+            return false;
+        }
+
         protected static GameObject Make(string name, Transform parent = null)
         {
             var go = new GameObject(name);

@@ -216,12 +216,6 @@ namespace Game.Tests
             Assert.Equal("main", loaded);
         }
 
-        static bool Shows(string text)
-        {
-            foreach (Text t in Object.FindObjectsOfType(typeof(Text)))
-                if (t.text == text) return true;
-            return false;
-        }
 
         [Fact]
         public void StoryIntroShowsItsLinesInTurnThenStartsTheTutorial()

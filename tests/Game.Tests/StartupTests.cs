@@ -33,12 +33,6 @@ namespace Game.Tests
             return menu;
         }
 
-        static bool Shows(string text)
-        {
-            foreach (Text t in Object.FindObjectsOfType(typeof(Text)))
-                if (t.text == text) return true;
-            return false;
-        }
 
         [Fact]
         public void NewInstallBootsStraightIntoTheStoryLevel()
