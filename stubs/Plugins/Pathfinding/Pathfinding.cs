@@ -17,10 +17,9 @@ namespace Pathfinding
         public bool error { get; internal set; }
         public List<Vector3> vectorPath = new List<Vector3>();
         public List<GraphNode> path = new List<GraphNode>();
-        readonly HashSet<object> claims = new HashSet<object>();
-
-        public void Claim(object o) { claims.Add(o); }
-        public void Release(object o, bool silent) { claims.Remove(o); }
+        // Paths are not pooled here, so claiming and releasing one keeps nothing.
+        public void Claim(object o) { }
+        public void Release(object o, bool silent) { }
     }
 
     public class ABPath : Path
