@@ -139,6 +139,8 @@ namespace Game.Tests
             Main.p.setHp(50);
             ButtonEvent cure = Hud<ButtonEvent>("item/1");
             int cures = Item.getItem(1).getNum();
+            // A new install gets five of each of the first three items.
+            Assert.Equal(5, cures);
             cure.useHP();
             Assert.Equal(cures - 1, Item.getItem(1).getNum());
             Assert.True(Main.p.getHp() > 50);
@@ -317,11 +319,24 @@ namespace Game.Tests
             Run(30);
             Assert.True(Main.getInstance().end.activeSelf);
             Assert.True(Main.getInstance().end.GetComponent<EndGame>().isWin);
+            Assert.NotNull(GameObject.Find("end"));
             // With no enemy left when the waves stop, all four missions are done.
             Assert.Equal(100 * 4 * 2, (int)Upgrade.totalMoney);
             Assert.Equal(1, Rms.loadRMSInt("missionComplete"));
             Assert.Equal(1, Rms.loadRMSInt("m0"));
             Assert.Equal(1, Rms.loadRMSInt("m3"));
+            Assert.Equal(1, Rms.loadRMSInt("jumToNextLevel"));
+        }
+
+        [Fact]
+        public void OnlyMissionsNotDoneBeforeEarnStarsThatOpenTheNextZone()
+        {
+            Rms.saveRMSInt("mission0-0-0-0", 1);
+            PlayFromTheMenu();
+            EndGame end = Main.getInstance().end.GetComponent<EndGame>();
+            end.setArrayWin(new[] { 1, 0, 0, 0 }, Mission.missionNameArray());
+            Assert.Equal(-1, Rms.loadRMSInt("jumToNextLevel"));
+            end.setArrayWin(new[] { 1, 1, 0, 0 }, Mission.missionNameArray());
             Assert.Equal(1, Rms.loadRMSInt("jumToNextLevel"));
         }
 
