@@ -193,6 +193,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void FallingRockLevelOpensOnePortalADifficultyStep()
+        {
+            Play(13);
+            Hold(Main.joyStickMove);
+            Run(7);
+            Transform portals = GameObject.Find("poolEffect1").transform;
+            int open = 0;
+            for (int i = 0; i < portals.childCount; i++)
+                if (portals.GetChild(i).gameObject.activeSelf) open++;
+            Assert.Equal(5 + Main.difficult, open);
+        }
+
+        [Fact]
         public void PauseResumeRestartAndHome()
         {
             Play(1);
