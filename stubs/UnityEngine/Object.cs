@@ -298,7 +298,7 @@ namespace UnityEngine
                 bool engine = t.Assembly == typeof(Object).Assembly;
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsInitOnly || f.IsDefined(typeof(NotCopiedAttribute)) || (f.Attributes & FieldAttributes.NotSerialized) != 0) continue;
+                    if (f.IsInitOnly || f.IsDefined(typeof(NotCopiedAttribute))) continue;
                     if (!engine && !f.IsPublic) continue;
                     object value = f.GetValue(source);
                     if (Copy(value, f.FieldType, map, engine, out object copy)) f.SetValue(target, copy);

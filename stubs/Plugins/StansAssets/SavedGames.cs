@@ -53,7 +53,10 @@ public class GooglePlaySavedGamesManager
 
     public static event Action<GP_SpanshotLoadResult> ActionGameSaveLoaded;
     public static event Action<GP_SpanshotLoadResult> ActionGameSaveResult;
+    // One machine's folder never holds two versions of a snapshot, so no conflict is raised.
+#pragma warning disable CS0067
     public static event Action<GP_SnapshotConflict> ActionConflict;
+#pragma warning restore CS0067
 
     public static GooglePlaySavedGamesManager Instance { get { return instance ?? (instance = new GooglePlaySavedGamesManager()); } }
 
