@@ -160,7 +160,8 @@ namespace UnityEngine
             co.resumeFrame = Time.frameCount + 1;
         }
 
-        internal static void StopCoroutinesBelow(GameObject go)
+        /// <summary>Coroutines stop with their object's deactivation, as in Unity.</summary>
+        internal static void StopInactiveCoroutines()
         {
             foreach (Coroutine co in coroutines)
                 if (!co.owner.gameObject.activeInHierarchy) co.done = true;

@@ -88,17 +88,14 @@ namespace UnityEngine
 
         public GameObject() : this("New Game Object") { }
 
-        public GameObject(string name)
-        {
-            this.name = name;
-            AddComponentInternal(typeof(RectTransform));
-            EngineLoop.AddRoot(this);
-        }
+        public GameObject(string name) : this(name, true) { }
 
+        /// <summary>Clones are made out of the scene and joined to it once whole.</summary>
         GameObject(string name, bool inScene)
         {
             this.name = name;
             AddComponentInternal(typeof(RectTransform));
+            if (inScene) EngineLoop.AddRoot(this);
         }
 
         public Transform transform { get { return (Transform)components[0]; } }
@@ -120,7 +117,7 @@ namespace UnityEngine
             if (m_active == value) return;
             m_active = value;
             if (value) EngineLoop.AwakeTree(this);
-            else EngineLoop.StopCoroutinesBelow(this);
+            else EngineLoop.StopInactiveCoroutines();
         }
 
         internal Component AddComponentInternal(Type type)
