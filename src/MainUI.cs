@@ -1379,7 +1379,7 @@ public class MainUI : MonoBehaviour
         checkLockMap(p, lv);
         lockArrow(p, lv);
     }
-    void jumToPage(int p, int lv)
+    public void jumToPage(int p, int lv)
     {
         GetComponentInChildren<ScrollSnapRect>().ToPage(p, lv);
 

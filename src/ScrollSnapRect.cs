@@ -51,6 +51,24 @@ public class ScrollSnapRect : MonoBehaviour
         moving = false;
     }
 
+    /// <summary>The "Next" button: one page on, as the menu's own page jump does it.</summary>
+    public void NextScreen()
+    {
+        if (currPage < panel().childCount - 1)
+        {
+            GetComponentInParent<MainUI>().jumToPage(currPage + 1, MainUI.lastLevel[currPage + 1]);
+        }
+    }
+
+    /// <summary>The "Pre" button: one page back.</summary>
+    public void PreviousScreen()
+    {
+        if (currPage > 0)
+        {
+            GetComponentInParent<MainUI>().jumToPage(currPage - 1, MainUI.lastLevel[currPage - 1]);
+        }
+    }
+
     void Update()
     {
         if (!moving)

@@ -102,6 +102,41 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void PageButtonsStepBetweenPlanetsWithinThePanel()
+        {
+            EngineLoop.RegisterScene("level1", () => loaded = "level1");
+            Rms.saveRMSInt("planet", 1);
+            for (int z = 0; z < 3; z++)
+            {
+                Rms.saveRMSInt("lockMap0-" + z, 1);
+                Rms.saveRMSInt("star0-" + z + "-0", 4);
+            }
+            Rms.saveRMSInt("lockMap1-0", 1);
+            OpenMenu();
+            ScrollSnapRect scroll = menu.transform.Find("Scroll").GetComponent<ScrollSnapRect>();
+            Text mission = menu.transform.Find("Decription/Mission").GetChild(0).GetComponent<Text>();
+            Assert.Equal(1, MainUI.currPage);
+            Assert.Equal(Mission.getMissionByType(2).getName(), mission.text);
+
+            scroll.PreviousScreen();
+            Assert.Equal(0, MainUI.currPage);
+            Assert.Equal(AllText.planetName[0] + " " + AllText.planetLeve[0], menu.transform.Find("Button").GetComponent<Text>().text);
+            Assert.Equal(Mission.getMissionByType(0).getName(), mission.text);
+            scroll.PreviousScreen();
+            Assert.Equal(0, scroll.getCurrPage());
+            Assert.Equal(0, MainUI.currPage);
+
+            scroll.NextScreen();
+            Assert.Equal(1, MainUI.currPage);
+            Assert.Equal(Mission.getMissionByType(2).getName(), mission.text);
+            scroll.PreviousScreen();
+            menu.playerGame();
+            Run(4);
+            Assert.Equal("level1", loaded);
+            Assert.Equal(0, Main.difficult);
+        }
+
+        [Fact]
         public void LastMatchResultsBecomeStarsAndOpenTheNextZoneThenThePage()
         {
             Rms.saveRMSInt("missionComplete", 1);
