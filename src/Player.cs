@@ -421,8 +421,14 @@ public class Player : NormalWalker
 		Main.sound.PlaySound (49);
 	}
 
+	private bool isDie;
+
 	public void die ()
 	{
+		// Runs once: setHp and Update both call it when HP reaches zero.
+		if (isDie)
+			return;
+		isDie = true;
 		// Coins are scattered before the objects they are placed around are destroyed.
 		dropStar ();
 		setLoopSound(false);

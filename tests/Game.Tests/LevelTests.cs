@@ -353,19 +353,13 @@ namespace Game.Tests
             Assert.Equal(1, Rms.loadRMSInt("jumToNextLevel"));
         }
 
-        static System.Collections.IEnumerator LethalHit()
-        {
-            yield return null;
-            Main.p.hitHp(100000, Main.p.transform.position, Main.p.transform.rotation);
-        }
-
         [Fact]
         public void LossKeepsHalfTheCoinsAndRecordsNoMission()
         {
             PlayFromTheMenu();
             Main.addMoneyOnMap(100);
-            // The lethal hit lands late in a frame, as an enemy's coroutine would land it.
-            Main.getInstance().StartCoroutine(LethalHit());
+            // The lethal hit lands before the player's own Update in the frame, which dies only once.
+            Main.p.hitHp(100000, Main.p.transform.position, Main.p.transform.rotation);
             Run(3);
             Assert.True(Main.getInstance().end.activeSelf);
             Assert.False(Main.getInstance().end.GetComponent<EndGame>().isWin);
