@@ -99,6 +99,7 @@ public class Enemy:NormalWalker{
 	void setSeeker()
 	{
 		seeker = GetComponent<Seeker>();
+		seeker.pathCallback -= OnPathComplete;
 		seeker.pathCallback += OnPathComplete;	
 		if(Main.target != null)
 		{
@@ -334,6 +335,9 @@ public class Enemy:NormalWalker{
 		timeAction = 0;
 		dieByChainsaw = false;
 		timeMove = 0;
+		timeRePath = 1;
+		passWall = false;
+		pathStep = 1;
 		vPath.Clear();
 		lastAnim = string.Empty;
 		animEvent = child.gameObject.GetComponent<AnimEvent>();
@@ -4011,14 +4015,13 @@ public class Enemy:NormalWalker{
 						if(Main.p != null)
 						{
 							float d = Vector3.Distance(Main.p.transform.position, transform.position);
-							// Shooting cacti explode: 4× damage within 2 units, half that from 3
-							// to 6. A player between 2 and 3 units takes no direct hit.
+							// Shooting cacti explode: 4× damage within 2 units, half that up to 6.
 							int dam = damage * 4;
 							if(d >=0  && d<= 2)
 							{
 								Main.p.hitHp(dam, Main.p.transform.position, Main.p.transform.rotation);
 								Main.getInstance().moveBack(transform.position - Main.p.transform.position, 0.6f);
-							}else if(d > 3  && d<= 6)
+							}else if(d > 2  && d<= 6)
 							{
 								Main.p.hitHp(dam/2, Main.p.transform.position, Main.p.transform.rotation);
 								Main.getInstance().moveBack(transform.position - Main.p.transform.position, 0.4f);

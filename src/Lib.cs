@@ -176,7 +176,7 @@ public class Lib : MonoBehaviour
             return false;
         }
         newDirection.y = g.position.y;
-        if (newDirection == Vector3.zero)
+        if ((newDirection - g.position) == Vector3.zero)
         {
             return false;
         }
@@ -184,8 +184,8 @@ public class Lib : MonoBehaviour
         // Slerp by speed*deltaTime eases in a little each frame, e.g. speed 5 at 60 fps closes
         // about 8% of the gap.
         g.rotation = Quaternion.Slerp(g.rotation, rotation, speed * Time.deltaTime);
-        // True once the Euler angles are within 30 of the target, taken as roughly facing it.
-        if (Vector3.Distance(rotation.eulerAngles, g.rotation.eulerAngles) < 30.0f)
+        // True once within 30 degrees of the target, taken as roughly facing it.
+        if (Quaternion.Angle(rotation, g.rotation) < 30.0f)
         {
             return true;
         }

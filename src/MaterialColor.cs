@@ -54,6 +54,7 @@ public class MaterialColor : MonoBehaviour
     public void dead()
     {
         this.isDead = true;
+        this.isActive = false;
         this.colorTo = new Color32(130, 130, 130, 255);
     }
 }
