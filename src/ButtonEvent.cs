@@ -379,8 +379,8 @@ public class ButtonEvent : MonoBehaviour
 
     public void Update()
     {
-        // Only the shotgun and plasma buttons show a reload fill.
-        if (isShotGun || isPlasma )
+        // Only the shotgun and plasma buttons show a reload fill, while their gun is the one in use.
+        if ((isShotGun && Main.myGun == 1) || (isPlasma && Main.myGun == 5))
         {
             // A positive Main.timeShot starts a new fill of that many seconds and is consumed so
             // it is not restarted each frame.

@@ -408,6 +408,8 @@ public class Data
     {
         if (GameSaves.ContainsKey(saveGameName))
             return GameSaves[saveGameName][0];
+        if (SavesConflicts.ContainsKey(saveGameName))
+            return SavesConflicts[saveGameName][0];
         return null;
     }
 

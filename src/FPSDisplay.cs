@@ -25,6 +25,7 @@ public class FPSDisplay : MonoBehaviour
 		style.normal.textColor = Color.grey;
 		float msec = deltaTime * 1000.0f;
 		float fps = 1.0f / deltaTime;
+		GetObjectStats();
 		string text = string.Format("{0:0.0} ms ({1:0.} fps)", msec, fps)+"vert= "+verts +" tris="+tris;
 		GUI.Label(rect, text, style);
 	}

@@ -60,9 +60,8 @@ public class JoyStick : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, I
             Vector3 o = this.main.position;
             direction = t - o;
             Vector3 newPos = direction;
-            // The clamp triggers beyond width/20 but clamps to width/15. A drag slightly past the
-            // threshold therefore jumps outward.
-            if(Vector3.Distance(t,o)>Screen.width/20)
+            // Beyond width/15 the knob stays on that circle.
+            if(Vector3.Distance(t,o)>Screen.width/15)
             {
                 newPos = direction.normalized * Screen.width / 15;
             }
@@ -175,9 +174,9 @@ public class JoyStick : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, I
                 images[i].raycastTarget = true;
             }
 
-            // On release the anchored-position distance decides the throw. Pulling at least 70
-            // fires throwBomb.
-            float dis = Vector3.Distance((Vector3)this.main.anchoredPosition, (Vector3)this.stick.anchoredPosition);
+            // On release the distance in the same units as the indicator and enoughDis decides the
+            // throw. Pulling at least 70 fires throwBomb.
+            float dis = Vector3.Distance((Vector3)this.main.position, (Vector3)this.stick.transform.position);
             if(dis>=70&&this.GetComponent<ButtonEvent>()!=null)
             {
                 this.GetComponent<ButtonEvent>().throwBomb();

@@ -37,6 +37,12 @@ public class LoadSave : MonoBehaviour
 	{
 	}
 
+	private void OnDestroy()
+	{
+		UM_GameServiceManager.OnPlayerConnected -= OnPlayerConnected;
+		UM_GameServiceManager.OnPlayerDisconnected -= OnPlayerDisconnected;
+	}
+
 	private void OnPlayerConnected()
 	{
 		Debug.Log("4");

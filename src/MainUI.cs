@@ -930,7 +930,7 @@ public class MainUI : MonoBehaviour
                 img.color = new Color(img.color.r, img.color.g, img.color.b, 0.5f);
 
                 Image img1 = button.Find("Shop").GetComponent<Image>();
-                img1.color = new Color(img.color.r, img.color.g, img.color.b, 0.5f);
+                img1.color = new Color(img1.color.r, img1.color.g, img1.color.b, 0.5f);
 
                 img.GetComponent<Button>().enabled = false;
                 img1.GetComponent<Button>().enabled = false;
@@ -1022,7 +1022,7 @@ public class MainUI : MonoBehaviour
         if (Input.GetKeyUp(KeyCode.D))
         {
             index++;
-            if (index > mapName.Length)
+            if (index > mapName.Length - 1)
             {
                 index = mapName.Length - 1;
             }

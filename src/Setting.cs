@@ -45,9 +45,11 @@ public class Setting : MonoBehaviour {
             MainUI.main.GetComponent<MainUI>().setHint(AllText.internet, 5f);
             return;
         }
-        // Handlers are added each time a connect is attempted, so repeated taps while disconnected
-        // can register them more than once.
+        // Handlers are hooked once however often a connect is attempted, and unhooked when the panel
+        // goes.
         if (!Singleton<UM_GameServiceManager>.HasInstance || !Singleton<UM_GameServiceManager>.Instance.IsConnected) {
+            UM_GameServiceManager.OnPlayerConnected -= OnPlayerConnected;
+            UM_GameServiceManager.OnPlayerDisconnected -= OnPlayerDisconnected;
             UM_GameServiceManager.OnPlayerConnected += OnPlayerConnected;
             UM_GameServiceManager.OnPlayerDisconnected += OnPlayerDisconnected;            
             Singleton<UM_GameServiceManager>.Instance.Connect();
@@ -82,6 +84,11 @@ public class Setting : MonoBehaviour {
     }
 
     void OnPlayerConnected() {
+    }
+
+    void OnDestroy() {
+        UM_GameServiceManager.OnPlayerConnected -= OnPlayerConnected;
+        UM_GameServiceManager.OnPlayerDisconnected -= OnPlayerDisconnected;
     }
 
     /// <summary>

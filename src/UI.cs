@@ -183,7 +183,11 @@ public class UI : MonoBehaviour
     {
         int planet = GetComponentInChildren<ScrollSnapRect>().getCurrPage();
         // The scene name is "level" plus the chosen entry, so planet 2 at currLevel 1 loads
-        // "level5"; currLevel must stay within that planet's row or this index throws.
+        // "level5". A level raised on a longer row is clamped to this planet's row.
+        if (currLevel > UI.levelPlanet[planet].Length - 1)
+        {
+            currLevel = UI.levelPlanet[planet].Length - 1;
+        }
         Fader.Instance.FadeIn(2f).LoadLevel("level" + UI.levelPlanet[planet][currLevel]).FadeOut(1f);
         Main.level = UI.levelPlanet[planet][currLevel];
         Debug.Log("level = " + Main.level);

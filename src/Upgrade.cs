@@ -868,7 +868,7 @@ public class Upgrade : MonoBehaviour
         if (item.getNum() < item.getMaxNum() && item.getPrice() <= totalMoney)
         {
             item.setNum(item.getNum() + 1);
-            list.GetChild(item.getID()).GetChild(1).GetChild(1).GetComponentInChildren<Text>().text = item.getNum() + string.Empty;
+            list.GetChild(item.getID()).GetChild(1).GetChild(1).GetComponentInChildren<Text>().text = "x" + item.getNum() + string.Empty;
 
             addMoney(-item.getPrice());
             // setItem is called again after the count changes so that getPrice reflects the new

@@ -173,7 +173,7 @@ namespace UnityEngine
             if (o is GameObject go)
             {
                 foreach (Transform child in go.transform.children.ToArray()) DestroyNow(child.gameObject);
-                foreach (Component c in go.components) c.destroyed = true;
+                foreach (Component c in go.components) { if (c is MonoBehaviour b && b.awoken) Call(b, "OnDestroy"); c.destroyed = true; }
                 if (go.transform.parentInternal != null) go.transform.parentInternal.children.Remove(go.transform);
                 else RemoveRoot(go);
                 go.destroyed = true;
@@ -181,6 +181,7 @@ namespace UnityEngine
             else if (o is Component c)
             {
                 if (c is Transform) { DestroyNow(c.gameObject); return; }
+                if (c is MonoBehaviour b && b.awoken) Call(b, "OnDestroy");
                 c.destroyed = true;
                 c.gameObject.components.Remove(c);
             }
