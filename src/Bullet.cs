@@ -646,7 +646,8 @@ public class Bullet : NormalWalker
 						num2 *= 3;
 					}
 					Enemy componentInParent = this.hit.transform.GetComponentInParent<Enemy>();
-					Debug.Log("type= " + componentInParent.getType());
+					if (componentInParent != null)
+						Debug.Log("type= " + componentInParent.getType());
 					// Only enemies whose type is 10 take laser damage. On level 10 the damage is
 					// tripled: 10 + 3 × difficulty, then × 3.
 					if (componentInParent != null && componentInParent.getType() == 10)
@@ -753,7 +754,9 @@ public class Bullet : NormalWalker
 					Enemy componentInParent = base.getFollow().transform.GetComponentInParent<Enemy>();
 					if (componentInParent != null)
 					{
-						componentInParent.hitHp(this.damage, this.hit.point, this.hit.normal);
+						componentInParent.hitHp(this.damage, base.transform.position, -base.transform.forward);
+						this.explode();
+						return;
 					}
 				}
 			}
@@ -1045,21 +1048,22 @@ public class Bullet : NormalWalker
 	}
 
 	/// <summary>
-	/// destroy runs before IExplode, so the projectile is already inactive (pooled) or queued for
-	/// destruction when the effect is placed. Type 1 (flame) never spawns an explosion.
+	/// IExplode places and shows the effect before destroy, which then keeps a shown effect of an
+	/// unpooled projectile. Type 1 (flame) never spawns an explosion.
 	/// </summary>
 	public void explode()
 	{
-		this.destroy();
 		if (this.type != 1)
 		{
 			this.IExplode();
 		}
+		this.destroy();
 	}
 
 	/// <summary>
 	/// Pooled bullets are deactivated and sent to the end of the sibling list so they can be
-	/// reused; the explode effect is kept. Unpooled bullets destroy themselves and their effect.
+	/// reused; the explode effect is kept. Unpooled bullets destroy themselves and their effect,
+	/// unless the effect is showing an explosion.
 	/// </summary>
 	public void destroy()
 	{
@@ -1073,7 +1077,7 @@ public class Bullet : NormalWalker
 		else
 		{
 			UnityEngine.Object.Destroy(base.gameObject);
-			if (this.explodeEff != null)
+			if (this.explodeEff != null && !this.explodeEff.activeSelf)
 			{
 				UnityEngine.Object.Destroy(this.explodeEff);
 			}

@@ -226,6 +226,7 @@ public class Gun
 				for (int j = 0; j < 7; j++)
 				{
 					Gun.guns[j].init();
+					Gun.guns[j].setGun(Gun.guns[j].level);
 				}
 			}
 		}
@@ -402,6 +403,7 @@ public class Gun
 				this.speed = 80;
 				this.rate = 0.05f;
 				this.num = 1 + (int)(this.level * 2.5f);
+				this.secondMustWait = 0L;
 				for (int num8 = 0; num8 < this.level; num8++)
 				{
 					this.secondMustWait += num8 * 30;

@@ -277,7 +277,7 @@ public class NormalWalker : MonoBehaviour {
 			// Turns forward toward the target, then restores the up captured before the turn. The
 			// Slerp at deltaTime*6 eases the turn over several frames.
 			rotation = Quaternion.FromToRotation (transform.forward, direction2) * transform.rotation;
-			rotation = Quaternion.FromToRotation (transform.up, up2) * rotation;
+			rotation = Quaternion.FromToRotation (rotation * Vector3.up, up2) * rotation;
 			
 			transform.rotation = Quaternion.Slerp (transform.rotation, rotation, Time.deltaTime*6);
 			direction=transform.forward.normalized;
@@ -383,7 +383,7 @@ public class NormalWalker : MonoBehaviour {
 									e.hitHp(damage,hitOfR.point,transform.rotation);
 								}
 
-								if(e.isBoss==true){
+								if(e!=null && e.isBoss==true){
 									GetComponent<Bullet>().explode();
 									return;
 								}
@@ -569,7 +569,7 @@ public class NormalWalker : MonoBehaviour {
 					
 				Transform f=Main.enemy.GetChild(i);
 				if(Vector3.Distance(f.position ,transform.position) <= distanceHitLan){
-					f.GetComponentInParent<Enemy>().hitHp(10,hit.point, hit.normal);
+					f.GetComponentInParent<Enemy>().hitHp(10,transform.position, transform.up);
 					isHit=true;
 					dem++;
 				}

@@ -305,11 +305,11 @@ public class Pooling
         }
         if (!isSearch)
         {
-            // Recycle order with 4 children: the cursor goes 1, 2, 3 and then wraps to 1, giving
-            // children 0, 1, 2, 0, ... The last child is never recycled. With one child the index
-            // reaches 1, wraps to 1 and returns child 0. With no children, GetChild(-1) is called.
+            // Recycle order with 4 children: the cursor goes 1, 2, 3, 4 and then wraps to 1, giving
+            // children 0, 1, 2, 3, 0, ... With one child the index reaches 1 and returns child 0.
+            // With no children, GetChild(-1) is called.
             nearEnemyIndex++;
-            if (nearEnemyIndex > q.transform.childCount - 1)
+            if (nearEnemyIndex > q.transform.childCount)
             {
                 nearEnemyIndex = 1;
             }
@@ -353,7 +353,7 @@ public class Pooling
         if (!isSearch)
         {
             nearBulletIndex++;
-            if (nearBulletIndex > q.transform.childCount - 1)
+            if (nearBulletIndex > q.transform.childCount)
             {
                 nearBulletIndex = 1;
             }
@@ -396,7 +396,7 @@ public class Pooling
         if (!isSearch)
         {
             nearEffectIndex++;
-            if (nearEffectIndex > q.transform.childCount - 1)
+            if (nearEffectIndex > q.transform.childCount)
             {
                 nearEffectIndex = 1;
             }

@@ -68,9 +68,8 @@ public class RandomCreate
         {
             if (i > 0)
             {
-                // Integer division: num = 7 gives 51° steps, 357° in total, so the ring does not
-                // close evenly. num = 0 never runs this line; num > 360 gives 0° steps.
-                pivot.RotateAround(pivot.position, pivot.up, 360 / num);
+                // num = 0 never runs this line.
+                pivot.RotateAround(pivot.position, pivot.up, 360f / num);
             }
             Vector3 pivotPos = pivot.position + pivot.forward * radius + pivot.up * 1f;
             Ray tempRay = new Ray(pivotPos, -pivot.up);
@@ -114,7 +113,7 @@ public class RandomCreate
         {
             if (i > 0)
             {
-                pivot.RotateAround(pivot.position, pivot.up, 360 / num);
+                pivot.RotateAround(pivot.position, pivot.up, 360f / num);
             }
             Vector3 pivotPos = pivot.position + pivot.forward * radius + pivot.up * 1f;
             GameObject bullet = Main.pool.getBulletPool(type);
@@ -146,7 +145,7 @@ public class RandomCreate
         {
             if (i > 0)
             {
-                pivot.RotateAround(pivot.position, pivot.up, 360 / num);
+                pivot.RotateAround(pivot.position, pivot.up, 360f / num);
             }
             else
             {
@@ -185,7 +184,7 @@ public class RandomCreate
                 {
                     if (i > 0)
                     {
-                        pivot.RotateAround(pivot.position, pivot.up, 360 / num);
+                        pivot.RotateAround(pivot.position, pivot.up, 360f / num);
                     }
                     else
                     {
