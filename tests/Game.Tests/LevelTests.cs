@@ -76,6 +76,9 @@ namespace Game.Tests
             Assert.InRange(Main.p.transform.position.magnitude, 19.5f, 21.5f);
 
             Enemy enemy = Spawn(Main.p.transform.position + Main.p.transform.forward * 6);
+            // A pooled enemy set up again keeps one path handler.
+            enemy.setType(0);
+            Assert.Single(enemy.GetComponent<Pathfinding.Seeker>().pathCallback.GetInvocationList());
             int hp = enemy.getHp();
             Hold(Main.joyStickShoot);
             Run(2);
@@ -98,6 +101,24 @@ namespace Game.Tests
                 Run(2);
                 Assert.True(enemy.getHp() < hp, "gun slot " + slot);
             }
+            // A missile of the volley that flies beside every gun once three are unlocked,
+            // launched as BulletMn launches it: once within reach of its target it explodes there.
+            Hud<ButtonEvent>("MainGun/ListGun/0").gun1();
+            Enemy target = Spawn(Main.p.transform.position + Main.p.child.forward * 10);
+            target.scale = 2.5f;
+            target.setType(0);
+            Bullet missile = GameObject.Find("poolBullet2").transform.GetChild(49).GetComponent<Bullet>();
+            missile.gameObject.SetActive(true);
+            missile.setLife(6);
+            missile.transform.position = Main.p.transform.position + Main.p.transform.up;
+            missile.transform.forward = Main.p.child.forward;
+            missile.setType(2);
+            for (int i = 0; i < 60 && missile.getFollow() == null; i++) Run(1f / 60f);
+            int targetHp = target.getHp();
+            missile.transform.position = missile.getFollow().position - missile.transform.forward * 1.5f;
+            Run(1f / 60f);
+            Assert.False(missile.gameObject.activeSelf);
+            Assert.True(target.getHp() < targetHp);
         }
 
         [Fact]
@@ -161,8 +182,16 @@ namespace Game.Tests
             Main.p.hitHp(30, Main.p.transform.position, Main.p.transform.rotation);
             Assert.Equal(hp, Main.p.getHp());
 
+            // The grenade's stick, on a canvas scaled by 2, is pulled 100 from its base: past the
+            // 70 at which its indicator hides.
             int grenades = Item.getItem(0).getNum();
-            Hud<ButtonEvent>("item/0").throwBomb();
+            GameObject.Find("Game/Canvas").transform.localScale = Vector3.one * 2;
+            JoyStick grenade = Hud<JoyStick>("item/0");
+            Vector3 from = grenade.transform.GetChild(0).position;
+            grenade.OnPointerDown(new PointerEventData { position = new Vector2(from.x + 100, from.y) });
+            Run(0.1f);
+            Assert.True(grenade.enoughDis());
+            grenade.OnPointerUp(new PointerEventData());
             Assert.Equal(grenades - 1, Item.getItem(0).getNum());
 
             Hud<ButtonEvent>("item/3").useEnergy();
@@ -306,6 +335,19 @@ namespace Game.Tests
             Assert.False(Main.isTutorial);
             Assert.Equal(0, Gun.getGun(3).getLevel());
             Assert.Equal(0, Gun.getGun(0).getLevel());
+
+            // Leaving by Home instead, the menu reloads gun 3 at its saved level, with that level's damage.
+            NewInstall("home");
+            Main.isTutorial = true;
+            StartLevel(0);
+            int tutorialDamage = Gun.getGun(3).getDame();
+            Hud<ButtonEvent>("Auto").home();
+            Run(2);
+            Assert.Equal("main", loaded);
+            Scenes.Menu();
+            Run(1);
+            Assert.Equal(0, Gun.getGun(3).getLevel());
+            Assert.True(Gun.getGun(3).getDame() < tutorialDamage);
         }
 
         /// <summary>The menu's Play loads the level, as the game goes from one scene to the next.</summary>
