@@ -307,7 +307,7 @@ public class Pooling
         {
             // Recycle order with 4 children: the cursor goes 1, 2, 3, 4 and then wraps to 1, giving
             // children 0, 1, 2, 3, 0, ... With one child the index reaches 1 and returns child 0.
-            // With no children, GetChild(-1) is called.
+            // With no children, GetChild(0) is called.
             nearEnemyIndex++;
             if (nearEnemyIndex > q.transform.childCount)
             {
