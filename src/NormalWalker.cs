@@ -560,8 +560,8 @@ public class NormalWalker : MonoBehaviour {
 			}
 	
 	
-		// Area hit: every child of Main.enemy within distanceHitLan takes a fixed 10 at the last
-		// ray's point. The bullet explodes if any enemy was hit.
+		// Area hit: every child of Main.enemy within distanceHitLan takes a fixed 10 at the
+		// bullet's position. The bullet explodes if any enemy was hit.
 		if(enemyLanHit){
 			bool isHit=false;
 			int dem=0;
