@@ -10,6 +10,7 @@ public class FPSDisplay : MonoBehaviour
 		// Moving average with weight 0.1 smooths roughly ten frames. A steady 0.0167 s frame shows
 		// 16.7 ms (60 fps).
 		deltaTime += (Time.deltaTime - deltaTime) * 0.1f;
+		GetObjectStats();
 	}
 
 	void OnGUI()
@@ -25,7 +26,6 @@ public class FPSDisplay : MonoBehaviour
 		style.normal.textColor = Color.grey;
 		float msec = deltaTime * 1000.0f;
 		float fps = 1.0f / deltaTime;
-		GetObjectStats();
 		string text = string.Format("{0:0.0} ms ({1:0.} fps)", msec, fps)+"vert= "+verts +" tris="+tris;
 		GUI.Label(rect, text, style);
 	}
