@@ -37,7 +37,7 @@ public class Bullet : NormalWalker
 	/// </summary>
 	public void runExplodeEff(Vector3 pos)
 	{
-		if (this.type == 25)
+		if (this.type == BULLET_PLASMA_ME)
 		{
 			GameObject effectPool = Main.p.getPool().getEffectPool(13);
 			effectPool.transform.position = pos;
@@ -80,18 +80,18 @@ public class Bullet : NormalWalker
 		this.isMine = false;
 		switch (t)
 		{
-		case 0:
+		case BASIC_ME:
 			this.isMine = true;
 			// Start the model at zero size so Update can grow it back to lastScale.
 			this.child.GetChild(0).transform.localScale = Vector3.zero;
 			this.timeScale = 30f;
 			this.moveChildSpeed = 500f;
 			break;
-		case 1:
+		case FLAME_ME:
 			this.isMine = true;
 			this.setMultiTarget(0.05f);
 			break;
-		case 2:
+		case MISSILE_ME:
 			this.isMine = true;
 			this.timeHomming = 0f;
 			this.isFollow = false;
@@ -101,28 +101,28 @@ public class Bullet : NormalWalker
 			// last pooled position.
 			this.child.transform.position = base.transform.position;
 			break;
-		case 6:
+		case SHOTGUN_ME:
 			this.isMine = true;
 			this.child.GetChild(0).localScale = Vector3.zero;
 			this.rotateChildSpeed = 25f;
 			this.moveChildSpeed = 500f;
 			this.timeScale = 50f;
 			break;
-		case 9:
+		case BULLET_TREE:
 			// The tree bullet's own transform is the scaled reference, so lastScale is captured
 			// here rather than in Awake.
 			base.transform.localScale = Vector3.one;
 			this.lastScale = base.transform.localScale;
 			this.timeScale = 100f;
 			break;
-		case 12:
+		case LASER_MONSTER:
 			this.damage = 10;
 			this.timeLazerHit = 0f;
 			base.GetComponent<LineRenderer>().widthMultiplier = 2f;
 			break;
-		case 13:
-		case 26:
-			if (t == 26)
+		case BOMB_THROW:
+		case BOMB_THROW_ME:
+			if (t == BOMB_THROW_ME)
 			{
 				this.isMine = true;
 			}
@@ -133,35 +133,35 @@ public class Bullet : NormalWalker
 			this.child.transform.rotation = base.transform.rotation;
 			this.child.transform.localScale = Vector3.one;
 			break;
-		case 14:
+		case LASERBOSS_BULLET1:
 			this.damage = 1;
 			break;
-		case 15:
+		case LASERBOSS_BULLET2:
 			this.damage = 2;
 			break;
-		case 16:
+		case ROCK_ROLL:
 			this.damage = 100;
 			this.timeHomming = 0f;
 			this.isHomming = false;
 			this.timeAction = 0f;
 			this.deltaRoll = 20f;
 			break;
-		case 17:
+		case ROCK_BOSS:
 			break;
-		case 18:
+		case MACHINE_GUN:
 			this.child.GetChild(0).transform.localScale = Vector3.zero;
 			this.damage = 400;
 			this.moveChildSpeed = 500f;
 			this.timeScale = 30f;
 			break;
-		case 19:
+		case WEB:
 			this.damage = 0;
 			break;
-		case 20:
+		case CACTUS_BULLET:
 			this.damage = 1;
 			this.setIn2Layer();
 			break;
-		case 21:
+		case STORM:
 			this.setSpeed(10f);
 			this.setLife(1000f);
 			// The storm doesn't explode on contact. It starts with one particle and its collider
@@ -178,15 +178,15 @@ public class Bullet : NormalWalker
 			this.moveChildSpeed = 10f;
 			this.rotateChildSpeed = 0.5f;
 			break;
-		case 22:
+		case DARK_SMOKE:
 			break;
-		case 25:
+		case BULLET_PLASMA_ME:
 			this.isMine = true;
 			this.damage = 500;
 			this.rotateChildSpeed = 10f;
 			this.moveChildSpeed = 500f;
 			break;
-		case 27:
+		case ENERGY_EXPLODE:
 			this.timeAction = 0f;
 			// Damage is taken from item 3's value when the shot is set up, so later upgrades don't
 			// affect a live shot.
@@ -272,9 +272,9 @@ public class Bullet : NormalWalker
 		}
 		// The player is under the storm if a 25-unit ray cast downward from 20 units above them
 		// hits layer mask 32. In that case they take 40 + 10 × difficulty damage every 0.25 s.
-		Vector3 vector = Main.p.transform.position + Main.p.transform.up * 20f;
-		Vector3 vector2 = Main.p.transform.position;
-		Ray ray = new Ray(vector, vector2 - vector);
+		Vector3 from = Main.p.transform.position + Main.p.transform.up * 20f;
+		Vector3 to = Main.p.transform.position;
+		Ray ray = new Ray(from, to - from);
 		if (Physics.Raycast(ray, 25f, 32))
 		{
 			this.timeHit += Time.deltaTime;
@@ -309,9 +309,9 @@ public class Bullet : NormalWalker
 		Vector3 normalized = (this.vBulletTo - base.transform.position).normalized;
 		this.child.transform.Rotate(this.getSpeed() * Time.deltaTime, 0f, 0f);
 		base.transform.position += normalized * 40f * Time.deltaTime;
-		Vector3 vector = base.transform.position;
-		Vector3 vector2 = this.vBulletTo;
-		Ray ray = new Ray(vector, vector2 - vector);
+		Vector3 from = base.transform.position;
+		Vector3 to = this.vBulletTo;
+		Ray ray = new Ray(from, to - from);
 		if (Physics.Raycast(ray, out this.hit, 0.5f, NormalWalker.layerPlanet))
 		{
 			Main.shaking = 0.5f;
@@ -329,9 +329,9 @@ public class Bullet : NormalWalker
 		// That blast has a wider radius (17) and triple damage for enemies.
 		if (Vector3.Distance(base.transform.position, this.vBulletTo) <= 0.5f)
 		{
-			vector = base.transform.position;
-			vector2 = Vector3.zero;
-			ray = new Ray(vector, vector2 - vector);
+			from = base.transform.position;
+			to = Vector3.zero;
+			ray = new Ray(from, to - from);
 			if (Physics.Raycast(ray, out this.hit, 10f, NormalWalker.layerPlanet))
 			{
 				Main.shaking = 0.5f;
@@ -454,16 +454,16 @@ public class Bullet : NormalWalker
 			{
 				switch (this.type)
 				{
-				case 0:
-				case 1:
-				case 6:
-				case 7:
-				case 8:
-				case 9:
-				case 11:
-				case 18:
-				case 20:
-				case 25:
+				case BASIC_ME:
+				case FLAME_ME:
+				case SHOTGUN_ME:
+				case AROUND_ME:
+				case ELECTRIC_ME:
+				case BULLET_TREE:
+				case BULLET_PLASMA:
+				case MACHINE_GUN:
+				case CACTUS_BULLET:
+				case BULLET_PLASMA_ME:
 					this.updateMoveToDirection(base.transform.forward);
 					this.tLive += Time.deltaTime;
 					if (this.tLive > this.secondLive)
@@ -471,7 +471,7 @@ public class Bullet : NormalWalker
 						this.explode();
 					}
 					break;
-				case 2:
+				case MISSILE_ME:
 					this.updateMissile();
 					this.tLive += Time.deltaTime;
 					if (this.tLive > this.secondLive)
@@ -479,13 +479,13 @@ public class Bullet : NormalWalker
 						this.explode();
 					}
 					break;
-				case 12:
+				case LASER_MONSTER:
 					this.updateLazerMonster();
 					break;
-				case 13:
+				case BOMB_THROW:
 					this.updateCurved2();
 					break;
-				case 14:
+				case LASERBOSS_BULLET1:
 					this.updateLazerBossBullet1();
 					this.tLive += Time.deltaTime;
 					if (this.tLive > this.secondLive)
@@ -493,28 +493,28 @@ public class Bullet : NormalWalker
 						this.destroy();
 					}
 					break;
-				case 15:
+				case LASERBOSS_BULLET2:
 					this.updateLazerBossBullet2();
 					break;
-				case 16:
+				case ROCK_ROLL:
 					this.updateRockRoll();
 					break;
-				case 17:
+				case ROCK_BOSS:
 					this.updateRockBoss();
 					break;
-				case 19:
+				case WEB:
 					this.updateWeb();
 					break;
-				case 21:
+				case STORM:
 					this.updateStorm();
 					break;
-				case 22:
+				case DARK_SMOKE:
 					this.updateDarkSmoke();
 					break;
-				case 26:
+				case BOMB_THROW_ME:
 					this.updateCurved();
 					break;
-				case 27:
+				case ENERGY_EXPLODE:
 					this.updateEnergyExplode();
 					break;
 				}
@@ -550,8 +550,8 @@ public class Bullet : NormalWalker
 			}
 			if (this.isHomming)
 			{
-				Quaternion quaternion = Quaternion.FromToRotation(base.transform.forward, Main.p.transform.position - base.transform.position) * base.transform.rotation;
-				base.transform.rotation = Quaternion.Lerp(base.transform.rotation, quaternion, 6f * Time.deltaTime);
+				Quaternion targetRotation = Quaternion.FromToRotation(base.transform.forward, Main.p.transform.position - base.transform.position) * base.transform.rotation;
+				base.transform.rotation = Quaternion.Lerp(base.transform.rotation, targetRotation, 6f * Time.deltaTime);
 			}
 			LayerMask layerMask = getNearLayerByForward(base.transform.position) | NormalWalker.layerWall;
 			Ray ray = new Ray(base.transform.position, base.transform.forward);
@@ -601,22 +601,22 @@ public class Bullet : NormalWalker
 
 	private void updateLazerMonster()
 	{
-		float num = 30f;
+		float range = 30f;
 		// The laser is re-pinned each frame in its parent's local space. Level 8 extends its reach
 		// to 100, and level 10 uses a lower mount.
 		base.transform.localPosition = new Vector3(0f, 2.57f, 1.5f);
 		if (Main.level == 8)
 		{
 			base.transform.localPosition = new Vector3(0f, 2.57f, 1.5f);
-			num = 100f;
+			range = 100f;
 		}
 		if (Main.level == 10)
 		{
 			base.transform.localPosition = new Vector3(0f, 0.5f, 0f);
 		}
-		Vector3 vector = base.transform.position + base.transform.right * 0.5f;
-		Vector3 vector2 = base.transform.position + base.transform.right * 0.5f + base.transform.forward * num;
-		Ray ray = new Ray(vector, vector2 - vector);
+		Vector3 from = base.transform.position + base.transform.right * 0.5f;
+		Vector3 to = base.transform.position + base.transform.right * 0.5f + base.transform.forward * range;
+		Ray ray = new Ray(from, to - from);
 		LayerMask layerMask = NormalWalker.layerWall | NormalWalker.layerPlayer;
 		if (Main.level == 8)
 		{
@@ -632,7 +632,7 @@ public class Bullet : NormalWalker
 		if (this.timeLazerHit > 0.1f)
 		{
 			this.timeLazerHit = 0f;
-			if (Physics.Raycast(ray, out this.hit, num, layerMask))
+			if (Physics.Raycast(ray, out this.hit, range, layerMask))
 			{
 				if (this.hit.transform.gameObject.layer == 9)
 				{
@@ -640,28 +640,28 @@ public class Bullet : NormalWalker
 				}
 				if (this.hit.transform.gameObject.layer == 10)
 				{
-					int num2 = 10 + Main.difficult * 3;
+					int laserDamage = 10 + Main.difficult * 3;
 					if (Main.level == 10)
 					{
-						num2 *= 3;
+						laserDamage *= 3;
 					}
-					Enemy componentInParent = this.hit.transform.GetComponentInParent<Enemy>();
-					if (componentInParent != null)
-						Debug.Log("type= " + componentInParent.getType());
+					Enemy enemy = this.hit.transform.GetComponentInParent<Enemy>();
+					if (enemy != null)
+						Debug.Log("type= " + enemy.getType());
 					// Only enemies whose type is 10 take laser damage. On level 10 the damage is
 					// tripled: 10 + 3 × difficulty, then × 3.
-					if (componentInParent != null && componentInParent.getType() == 10)
+					if (enemy != null && enemy.getType() == 10)
 					{
-						componentInParent.hitHp(num2, this.hit.point, this.hit.transform.rotation);
+						enemy.hitHp(laserDamage, this.hit.point, this.hit.transform.rotation);
 					}
 				}
 			}
 			else
 			{
-				Vector3 vector3 = base.transform.position - base.transform.right * 0.5f;
-				Vector3 vector4 = base.transform.position - base.transform.right * 0.5f + base.transform.forward * num;
-				ray = new Ray(vector3, vector4 - vector3);
-				if (Physics.Raycast(ray, out this.hit, num, layerMask))
+				Vector3 otherFrom = base.transform.position - base.transform.right * 0.5f;
+				Vector3 otherTo = base.transform.position - base.transform.right * 0.5f + base.transform.forward * range;
+				ray = new Ray(otherFrom, otherTo - otherFrom);
+				if (Physics.Raycast(ray, out this.hit, range, layerMask))
 				{
 					if (this.hit.transform.gameObject.layer == 9)
 					{
@@ -669,15 +669,15 @@ public class Bullet : NormalWalker
 					}
 					if (this.hit.transform.gameObject.layer == 10)
 					{
-						int num3 = 10 + Main.difficult * 3;
+						int laserDamage = 10 + Main.difficult * 3;
 						if (Main.level == 10)
 						{
-							num3 *= 3;
+							laserDamage *= 3;
 						}
-						Enemy componentInParent2 = this.hit.transform.GetComponentInParent<Enemy>();
-						if (componentInParent2 != null && componentInParent2.getType() == 10)
+						Enemy enemy = this.hit.transform.GetComponentInParent<Enemy>();
+						if (enemy != null && enemy.getType() == 10)
 						{
-							componentInParent2.hitHp(num3, this.hit.point, this.hit.transform.rotation);
+							enemy.hitHp(laserDamage, this.hit.point, this.hit.transform.rotation);
 						}
 					}
 				}
@@ -710,10 +710,10 @@ public class Bullet : NormalWalker
 		{
 			if (!this.haveTarget)
 			{
-				Transform transform = this.findTarget();
-				if (transform != null)
+				Transform target = this.findTarget();
+				if (target != null)
 				{
-					this.followTarget(transform);
+					this.followTarget(target);
 					this.haveTarget = true;
 				}
 			}
@@ -733,28 +733,28 @@ public class Bullet : NormalWalker
 				this.isHomming = true;
 			}
 			// With no enemy target, the missile steers toward a point 5 units ahead of the player.
-			Vector3 vector = Main.p.transform.position + Main.p.getTransform().forward * 5f - base.transform.position;
+			Vector3 direction = Main.p.transform.position + Main.p.getTransform().forward * 5f - base.transform.position;
 			if (this.haveTarget)
 			{
-				vector = base.getFollow().position - base.transform.position;
+				direction = base.getFollow().position - base.transform.position;
 			}
-			float num = 6f;
+			float turnSpeed = 6f;
 			// Turns faster (20 instead of 6) within 5 units of its target, so it doesn't orbit the
 			// target.
 			if (this.haveTarget && Vector3.Distance(base.transform.position, base.getFollow().position) <= 5f)
 			{
-				num = 20f;
+				turnSpeed = 20f;
 			}
 			if (this.isHomming)
 			{
-				Quaternion quaternion = Quaternion.FromToRotation(base.transform.forward, vector) * base.transform.rotation;
-				base.transform.rotation = Quaternion.Lerp(base.transform.rotation, quaternion, num * Time.deltaTime * Main.scale());
+				Quaternion targetRotation = Quaternion.FromToRotation(base.transform.forward, direction) * base.transform.rotation;
+				base.transform.rotation = Quaternion.Lerp(base.transform.rotation, targetRotation, turnSpeed * Time.deltaTime * Main.scale());
 				if (this.haveTarget && Vector3.Distance(base.transform.position, base.getFollow().position) <= 2f)
 				{
-					Enemy componentInParent = base.getFollow().transform.GetComponentInParent<Enemy>();
-					if (componentInParent != null)
+					Enemy enemy = base.getFollow().transform.GetComponentInParent<Enemy>();
+					if (enemy != null)
 					{
-						componentInParent.hitHp(this.damage, base.transform.position, -base.transform.forward);
+						enemy.hitHp(this.damage, base.transform.position, -base.transform.forward);
 						this.explode();
 						return;
 					}
@@ -896,103 +896,102 @@ public class Bullet : NormalWalker
 	/// </summary>
 	public void IExplode()
 	{
-		GameObject gameObject = this.explodeEff;
-		if (gameObject != null)
+		GameObject effect = this.explodeEff;
+		if (effect != null)
 		{
-			Transform transform = LoadResources.explodeParent[this.explodeID].transform;
-			bool flag = false;
-			if (!flag && transform.childCount < 100)
+			Transform parent = LoadResources.explodeParent[this.explodeID].transform;
+			if (parent.childCount < 100)
 			{
-				gameObject.SetActive(true);
-				Lib.reActiveParticle(gameObject);
-				gameObject.transform.SetParent(transform);
+				effect.SetActive(true);
+				Lib.reActiveParticle(effect);
+				effect.transform.SetParent(parent);
 			}
 		}
-		if (gameObject != null && gameObject.activeSelf)
+		if (effect != null && effect.activeSelf)
 		{
 			switch (this.type)
 			{
-			case 0:
-			case 1:
-			case 7:
-			case 8:
-			case 14:
-			case 15:
-			case 18:
-			case 20:
-			case 25:
-				gameObject = this.explodeEff;
-				if (this.type == 0)
+			case BASIC_ME:
+			case FLAME_ME:
+			case AROUND_ME:
+			case ELECTRIC_ME:
+			case LASERBOSS_BULLET1:
+			case LASERBOSS_BULLET2:
+			case MACHINE_GUN:
+			case CACTUS_BULLET:
+			case BULLET_PLASMA_ME:
+				effect = this.explodeEff;
+				if (this.type == BASIC_ME)
 				{
 					// The basic shot's explosion grows 0.1 per level of gun 0. Example: level 10
 					// gives startSize 6.
-					gameObject.GetComponent<ParticleSystem>().startSize = 5f + (float)Gun.getGun(0).getLevel() * 0.1f;
+					effect.GetComponent<ParticleSystem>().startSize = 5f + Gun.getGun(0).getLevel() * 0.1f;
 				}
-				gameObject.transform.rotation = base.transform.rotation;
-				gameObject.transform.position = base.transform.position + gameObject.transform.up;
-				if (this.type == 15)
+				effect.transform.rotation = base.transform.rotation;
+				effect.transform.position = base.transform.position + effect.transform.up;
+				if (this.type == LASERBOSS_BULLET2)
 				{
 					Main.sound.PlaySound(20);
 				}
 				break;
-			case 2:
-				gameObject = this.explodeEff;
-				gameObject.transform.position = base.transform.position;
-				gameObject.transform.rotation = base.transform.rotation;
-				if (Main.inPlayerRange(gameObject))
+			case MISSILE_ME:
+				effect = this.explodeEff;
+				effect.transform.position = base.transform.position;
+				effect.transform.rotation = base.transform.rotation;
+				if (Main.inPlayerRange(effect))
 				{
 					Main.sound.PlaySound(20);
 				}
 				break;
-			case 6:
-				gameObject = this.explodeEff;
-				gameObject.transform.position = base.transform.position;
-				gameObject.transform.forward = base.transform.up;
+			case SHOTGUN_ME:
+				effect = this.explodeEff;
+				effect.transform.position = base.transform.position;
+				effect.transform.forward = base.transform.up;
 				break;
-			case 9:
-				gameObject = this.explodeEff;
-				gameObject.transform.position = base.transform.position;
-				gameObject.transform.rotation = base.transform.rotation;
-				if (Main.inPlayerRange(gameObject))
+			case BULLET_TREE:
+				effect = this.explodeEff;
+				effect.transform.position = base.transform.position;
+				effect.transform.rotation = base.transform.rotation;
+				if (Main.inPlayerRange(effect))
 				{
 					Main.sound.PlaySound(20);
 				}
 				break;
-			case 11:
-				gameObject = this.explodeEff;
-				gameObject.transform.position = base.transform.position;
-				gameObject.transform.rotation = base.transform.rotation;
-				if (Main.inPlayerRange(gameObject))
+			case BULLET_PLASMA:
+				effect = this.explodeEff;
+				effect.transform.position = base.transform.position;
+				effect.transform.rotation = base.transform.rotation;
+				if (Main.inPlayerRange(effect))
 				{
 					Main.sound.PlaySound(17);
 				}
 				break;
-			case 13:
-			case 26:
+			case BOMB_THROW:
+			case BOMB_THROW_ME:
 			{
-				if (this.type == 26)
+				if (this.type == BOMB_THROW_ME)
 				{
 					// Reset the particle size before scaling so repeated explosions don't
 					// compound: item level 3 always gives 1.3x the base size.
-					gameObject.GetComponent<ParticleSizeReset>().resetParticle();
-					Lib.ScaleParticle(gameObject, 1f + 0.1f * (float)Item.getItem(0).getLevel());
+					effect.GetComponent<ParticleSizeReset>().resetParticle();
+					Lib.ScaleParticle(effect, 1f + 0.1f * Item.getItem(0).getLevel());
 				}
-				gameObject = this.explodeEff;
-				gameObject.transform.position = base.transform.position;
-				gameObject.transform.rotation = base.transform.rotation;
+				effect = this.explodeEff;
+				effect.transform.position = base.transform.position;
+				effect.transform.rotation = base.transform.rotation;
 				if (Main.inPlayerRange(base.gameObject))
 				{
 					Main.shaking = 0.5f;
 					Main.sound.PlaySound(14);
 				}
 				int level = Item.getItem(0).getLevel();
-				if (this.type == 26)
+				if (this.type == BOMB_THROW_ME)
 				{
 					if (this.enemySingleHit)
 					{
 						// Radius grows with item 0's level. Example: level 2 gives 8 + 3 × 0.8 =
 						// 10.4 units.
-						Enemy.hitAllEnemyInDistance(gameObject.transform.position, 8f + (float)(level + 1) * 0.8f, (int)Item.getItem(0).getValue(), true);
+						Enemy.hitAllEnemyInDistance(effect.transform.position, 8f + (level + 1) * 0.8f, (int)Item.getItem(0).getValue(), true);
 					}
 				}
 				else
@@ -1004,42 +1003,41 @@ public class Bullet : NormalWalker
 					{
 						for (int i = 0; i < enemyParent.childCount; i++)
 						{
-							GameObject gameObject2 = enemyParent.GetChild(i).gameObject;
-							if (gameObject2.activeSelf && Vector3.Distance(base.transform.position, gameObject2.transform.position) <= 7f)
+							GameObject enemy = enemyParent.GetChild(i).gameObject;
+							if (enemy.activeSelf && Vector3.Distance(base.transform.position, enemy.transform.position) <= 7f)
 							{
-								gameObject2.GetComponent<Enemy>().hitHp(this.damage, gameObject2.transform.position, gameObject2.transform.rotation);
+								enemy.GetComponent<Enemy>().hitHp(this.damage, enemy.transform.position, enemy.transform.rotation);
 							}
 						}
 					}
 				}
 				if (this.playerHit && Main.p != null)
 				{
-					float num2 = Vector3.Distance(Main.p.transform.position, gameObject.transform.position);
-					int num3 = this.damage;
+					float distance = Vector3.Distance(Main.p.transform.position, effect.transform.position);
 					// Full damage up to 5 units, half damage (integer division) from 5 to 8, none
 					// beyond 8.
-					if (num2 >= 0f && num2 <= 5f)
+					if (distance >= 0f && distance <= 5f)
 					{
-						Main.p.hitHp(num3, Main.p.transform.position, Main.p.transform.rotation);
+						Main.p.hitHp(this.damage, Main.p.transform.position, Main.p.transform.rotation);
 					}
-					else if (num2 > 5f && num2 <= 8f)
+					else if (distance > 5f && distance <= 8f)
 					{
-						Main.p.hitHp(num3 / 2, Main.p.transform.position, Main.p.transform.rotation);
+						Main.p.hitHp(this.damage / 2, Main.p.transform.position, Main.p.transform.rotation);
 					}
 				}
 				break;
 			}
-			case 16:
-				gameObject = this.explodeEff;
-				gameObject.transform.position = base.transform.position;
-				gameObject.transform.rotation = base.transform.rotation;
-				gameObject.transform.up = -base.transform.forward;
+			case ROCK_ROLL:
+				effect = this.explodeEff;
+				effect.transform.position = base.transform.position;
+				effect.transform.rotation = base.transform.rotation;
+				effect.transform.up = -base.transform.forward;
 				break;
-			case 17:
-				gameObject = this.explodeEff;
-				gameObject.transform.position = base.transform.position;
-				gameObject.transform.rotation = this.explodeEff.transform.rotation;
-				Main.setGroundTransform(gameObject);
+			case ROCK_BOSS:
+				effect = this.explodeEff;
+				effect.transform.position = base.transform.position;
+				effect.transform.rotation = this.explodeEff.transform.rotation;
+				Main.setGroundTransform(effect);
 				Main.sound.PlaySound(26);
 				Main.sound.PlaySound(34);
 				break;
@@ -1053,7 +1051,7 @@ public class Bullet : NormalWalker
 	/// </summary>
 	public void explode()
 	{
-		if (this.type != 1)
+		if (this.type != FLAME_ME)
 		{
 			this.IExplode();
 		}
