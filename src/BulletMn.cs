@@ -56,13 +56,7 @@ public class BulletMn
     /// </summary>
     private float getBulletSpeed(int type)
     {
-        // The -1 is always overwritten, so this returns the gun's rate and has no other result.
-        float re = -1;
-
-
-        re = Gun.getGun(type).getRate();
-
-        return re;
+        return Gun.getGun(type).getRate();
     }
 
     public void fillBullet(int type)
@@ -115,12 +109,12 @@ public class BulletMn
                 b.transform.position = gun.position;
                 b.transform.up = gun.up;
                 b.transform.RotateAround(b.transform.position, b.transform.up, (10 * i) + (h * 5));
-                b.GetComponent<Bullet>().setType(7);
+                b.GetComponent<Bullet>().setType(Bullet.AROUND_ME);
             }
         }
     }
 
-    public void setLoppSound(bool s)
+    public void setLoopSound(bool s)
     {
        
         // This only acts on a change of state. Stopping applies to the last fired type, so the
@@ -166,8 +160,8 @@ public class BulletMn
         cs.damage = damage;
         // Visual size grows 0.05 per level. For example, level 10 gives a scale of (1.8, 0.8,
         // 0.8).
-        float hi = level * 0.05f;
-        cs.lastScale = new Vector3(1.3f + hi, 0.3f + hi, 0.3f + hi);
+        float grow = level * 0.05f;
+        cs.lastScale = new Vector3(1.3f + grow, 0.3f + grow, 0.3f + grow);
         effSpeed();
         shootEff.Play(true);
     }
@@ -180,7 +174,7 @@ public class BulletMn
             yield return new WaitForSeconds(0.2f);
             // This is rechecked after every wait because the missile mount can be destroyed during
             // the volley.
-            if ((gun) != null)
+            if (gun != null)
             {
                 GameObject b = pool.getBulletPool(Constant.MISSILE);
 
@@ -301,7 +295,7 @@ public class BulletMn
 
         // The shot cooldown accumulates in game-scaled time, so a faster game speed fires sooner.
         // A shot fires only once the accumulated time reaches the gun's rate.
-        float d = Time.deltaTime * Main.scale(); ;
+        float d = Time.deltaTime * Main.scale();
         speedCount[type] += d;
         float timeCheck = currGun.getRate();
         // The flamethrower is clamped to at most one shot per 0.02 scaled seconds, however low its
@@ -434,7 +428,7 @@ public class BulletMn
                 b.transform.RotateAround(b.transform.position, b.transform.up, UnityEngine.Random.Range(-15, 15));
                 b.GetComponent<Bullet>().child.rotation = b.transform.rotation;
                 b.GetComponent<Bullet>().lastScale = new Vector3(1.5f, 0.5f, 0.5f);
-                b.GetComponent<Bullet>().setType(18);
+                b.GetComponent<Bullet>().setType(Bullet.MACHINE_GUN);
             }
             effSpeed();
             shootEff.Play(true);
@@ -463,10 +457,9 @@ public class BulletMn
 
             Main.sound.PlaySound(44);
 
-            GameObject eff1 = pool.getEffectPool(10);
-            eff1.transform.position = gun.position;
-            ParticleSystem eff = eff1.GetComponent<ParticleSystem>();
-            cs.setType(25);
+            GameObject eff = pool.getEffectPool(10);
+            eff.transform.position = gun.position;
+            cs.setType(Bullet.BULLET_PLASMA_ME);
             cs.setW(3.5f + currGun.getLevel() * 0.1f);
 
             ParticleSystem[] children = cs.child.GetComponentsInChildren<ParticleSystem>();
@@ -604,7 +597,7 @@ public class BulletMn
             // gives 5.5 to 13.5.
             main.startSize = new ParticleSystem.MinMaxCurve(1.5f + currGun.getLevel() * 0.4f, 8f + (currGun.getLevel() + 1) * 0.5f);
 
-            cs.setType(1);
+            cs.setType(Bullet.FLAME_ME);
 
             cs.damage = Gun.getGun(Constant.FLAMETHROWER).getDame();
             if (!loopSound)
@@ -651,10 +644,10 @@ public class BulletMn
                 bulletObj.layer = LayerMask.NameToLayer("Bullet");
                 // The spread fan widens with level. At level 10 there are 80 degrees split evenly
                 // from -40, with the step set by the bullet count.
-                float hp = 70 + currGun.getLevel();
+                float spread = 70 + currGun.getLevel();
 
                 // getNum must be nonzero, and the loop already skips when it is 0.
-                bulletObj.transform.RotateAround(bulletObj.transform.position, bulletObj.transform.up, -hp / 2 + j * (hp / currGun.getNum()));
+                bulletObj.transform.RotateAround(bulletObj.transform.position, bulletObj.transform.up, -spread / 2 + j * (spread / currGun.getNum()));
 
                 cs.child.rotation = bulletObj.transform.rotation;
 
@@ -662,7 +655,7 @@ public class BulletMn
 
                 // Scale steps up by 1 per ten levels because of integer division.
                 cs.lastScale = new Vector3(4 + currGun.getLevel() / 10, 1 + currGun.getLevel() / 10, 4 + currGun.getLevel() / 10);
-                bulletObj.GetComponent<Bullet>().setType(6);
+                bulletObj.GetComponent<Bullet>().setType(Bullet.SHOTGUN_ME);
 
                 cs.damage = currGun.getDame();
             }

@@ -468,7 +468,7 @@ public class Player : NormalWalker
 	}
 
 	public void setLoopSound(bool s){
-		BulletMn.Instance ().setLoppSound (s);
+		BulletMn.Instance ().setLoopSound (s);
 	}
 
 	private string lastStr = string.Empty;
