@@ -141,7 +141,6 @@ public class Gun
 				if (Upgrade.totalMoney >= this.currPrice)
 				{
 					this.currSecondWait = Lib.getCurrDateTime();
-					string str = string.Empty + this.currSecondWait;
 					Lib.saveDateTime("waitNew2" + this.idGun, false);
 					Upgrade.addMoney(-this.currPrice);
 					MainUI.sound.PlaySound(53);
@@ -200,8 +199,7 @@ public class Gun
                         gun.isRefresh = true;
 						Rms.saveRMSInt("updateNew" + gun.idGun, 1);
 					}
-					float num = gun.currSecondRemain / 65L / 65f * 100f * 10f + 60f;
-					gun.moneyToFastUpdate = (int)num;
+					gun.moneyToFastUpdate = (int)(gun.currSecondRemain / 65L / 65f * 100f * 10f + 60f);
 				}
 			}
 		}
@@ -262,8 +260,7 @@ public class Gun
 
 		private void changeModel()
 		{
-			int num = this.idGun;
-			if (num != 0)
+			if (this.idGun != 0)
 			{
 				return;
 			}
@@ -281,11 +278,6 @@ public class Gun
 			case 0:
 				this.damage = 10 + this.level / 5 + this.level / 10 * 3;
 				this.speed = 70;
-				int num = this.level;
-				if (num > 10)
-				{
-					num = 10;
-				}
 				this.rate = 0.16f - 0.02f * (this.level / 10);
 				if (this.rate < 0.1f)
 				{
@@ -299,9 +291,9 @@ public class Gun
 					this.secondMustWait += (i + 1) * 60;
 				}
 				this.currPrice = 100;
-				for (int j = 0; j < this.level; j++)
+				for (int i = 0; i < this.level; i++)
 				{
-					this.currPrice += (j + 1) * 30;
+					this.currPrice += (i + 1) * 30;
 				}
 				break;
 			case 1:
@@ -315,14 +307,14 @@ public class Gun
 				this.num = 15 + this.level;
 				this.maxLevel = 40;
 				this.secondMustWait = 120L;
-				for (int k = 0; k < this.level; k++)
+				for (int i = 0; i < this.level; i++)
 				{
-					this.secondMustWait += (k + 1) * 180;
+					this.secondMustWait += (i + 1) * 180;
 				}
 				this.currPrice = 200;
-				for (int l = 0; l < this.level; l++)
+				for (int i = 0; i < this.level; i++)
 				{
-					this.currPrice += (l + 1) * 120;
+					this.currPrice += (i + 1) * 120;
 				}
 				break;
 			case 2:
@@ -332,14 +324,14 @@ public class Gun
 				this.speed = 20;
 				this.maxLevel = 20;
 				this.secondMustWait = 240L;
-				for (int m = 0; m < this.level; m++)
+				for (int i = 0; i < this.level; i++)
 				{
-					this.secondMustWait += (m + 1) * 420;
+					this.secondMustWait += (i + 1) * 420;
 				}
 				this.currPrice = 500;
-				for (int n = 0; n < this.level; n++)
+				for (int i = 0; i < this.level; i++)
 				{
-					this.currPrice += (n + 1) * 400;
+					this.currPrice += (i + 1) * 400;
 				}
 				break;
 			case 3:
@@ -354,14 +346,14 @@ public class Gun
 				this.num = 1;
 				this.maxLevel = 30;
 				this.secondMustWait = 240L;
-				for (int num2 = 0; num2 < this.level; num2++)
+				for (int i = 0; i < this.level; i++)
 				{
-					this.secondMustWait += (num2 + 1) * 300;
+					this.secondMustWait += (i + 1) * 300;
 				}
 				this.currPrice = 500;
-				for (int num3 = 0; num3 < this.level; num3++)
+				for (int i = 0; i < this.level; i++)
 				{
-					this.currPrice += (num3 + 1) * 400;
+					this.currPrice += (i + 1) * 400;
 				}
 				break;
 			case 4:
@@ -371,14 +363,14 @@ public class Gun
 				this.speed = 100;
 				this.maxLevel = 10;
 				this.secondMustWait = 3600L;
-				for (int num4 = 0; num4 < this.level; num4++)
+				for (int i = 0; i < this.level; i++)
 				{
-					this.secondMustWait += (num4 + 1) * 7200;
+					this.secondMustWait += (i + 1) * 7200;
 				}
 				this.currPrice = 8000;
-				for (int num5 = 0; num5 < this.level; num5++)
+				for (int i = 0; i < this.level; i++)
 				{
-					this.currPrice += (num5 + 1) * 3000;
+					this.currPrice += (i + 1) * 3000;
 				}
 				break;
 			case 5:
@@ -388,14 +380,14 @@ public class Gun
 				this.speed = 80;
 				this.maxLevel = 10;
 				this.secondMustWait = 3600L;
-				for (int num6 = 0; num6 < this.level; num6++)
+				for (int i = 0; i < this.level; i++)
 				{
-					this.secondMustWait += (num6 + 1) * 7200;
+					this.secondMustWait += (i + 1) * 7200;
 				}
 				this.currPrice = 10000;
-				for (int num7 = 0; num7 < this.level; num7++)
+				for (int i = 0; i < this.level; i++)
 				{
-					this.currPrice += (num7 + 1) * 5000;
+					this.currPrice += (i + 1) * 5000;
 				}
 				break;
 			case 6:
@@ -404,9 +396,9 @@ public class Gun
 				this.rate = 0.05f;
 				this.num = 1 + (int)(this.level * 2.5f);
 				this.secondMustWait = 0L;
-				for (int num8 = 0; num8 < this.level; num8++)
+				for (int i = 0; i < this.level; i++)
 				{
-					this.secondMustWait += num8 * 30;
+					this.secondMustWait += i * 30;
 				}
 				break;
 			}
