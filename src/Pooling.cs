@@ -134,23 +134,23 @@ public class Pooling
                     {
                         continue;
                     }
-                    if (e.getType() == 16)
+                    if (e.getType() == Enemy.ACID_BALL)
                     {
                         continue;
                     }
-                    if (e.getType() == 3)
+                    if (e.getType() == Enemy.ELECTRIC)
                     {
                         continue;
                     }
-                    if (e.getType() == 18)
+                    if (e.getType() == Enemy.PLASMA_BEAM)
                     {
                         continue;
                     }
-                    if (e.getType() == 5)
+                    if (e.getType() == Enemy.ROOT)
                     {
                         continue;
                     }
-                    if (e.getType() == 6)
+                    if (e.getType() == Enemy.ROOT2)
                     {
                         continue;
                     }
@@ -182,33 +182,33 @@ public class Pooling
                 {
                     Enemy e = t.GetComponent<Enemy>();
                     int type = e.getType();
-                    if (type == 20)
+                    if (type == Enemy.CACTUS_FLY)
                     {
                         continue;
                     }
-                    if (type == 16)
+                    if (type == Enemy.ACID_BALL)
                     {
                         continue;
                     }
-                    if (type == 3)
+                    if (type == Enemy.ELECTRIC)
                     {
                         continue;
                     }
-                    if (type == 5)
+                    if (type == Enemy.ROOT)
                     {
                         continue;
                     }
-                    if (type == 6)
+                    if (type == Enemy.ROOT2)
                     {
                         continue;
                     }
                     // Type 2 is ignored only for short searches (dis <= 15); longer searches can
                     // return it.
-                    if (dis <= 15 && type == 2)
+                    if (dis <= 15 && type == Enemy.MONSTER3)
                     {
                         continue;
                     }
-                    if (type == 18)
+                    if (type == Enemy.PLASMA_BEAM)
                     {
                         continue;
                     }
@@ -217,7 +217,7 @@ public class Pooling
                         continue;
                     }
                     // Type 13 is a valid target only while its action is 2.
-                    if (type == 13 && e.getAction() != 2)
+                    if (type == Enemy.MONSTER6 && e.getAction() != 2)
                     {
                         continue;
                     }
