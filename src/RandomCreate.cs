@@ -178,8 +178,8 @@ public class RandomCreate
                 Transform pivot = new GameObject().transform;
                 pivot.up = Main.p.getTransform().up;
                 pivot.position = Main.p.getTransform().position;
-                // PLASMA_LIGHT is 10 and is used here only as a count: 10 circles, 36° apart.
-                int num = PLASMA_LIGHT;
+                // 10 circles, 36° apart.
+                int num = 10;
                 for (int i = 0; i < num; i++)
                 {
                     if (i > 0)

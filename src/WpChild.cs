@@ -32,7 +32,7 @@ public class WpChild : MonoBehaviour,IPointerEnterHandler,IPointerUpHandler,IPoi
 	void Start ()
 	{
 		// Child 1 active marks the slot locked; child 2 is the hover highlight.
-		isLock = transform.GetChild(1).gameObject.activeSelf?true:false;
+		isLock = transform.GetChild(1).gameObject.activeSelf;
 		focus = transform.GetChild(2).gameObject;
 	}
 

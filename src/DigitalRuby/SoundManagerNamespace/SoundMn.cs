@@ -19,8 +19,7 @@ namespace DigitalRuby.SoundManagerNamespace {
         }
 
         public void PlayerLoopingSound(int index) {
-            for (int i = 0; i < 1; i++)
-                SoundAudioSources[index].PlayLoopingSoundManaged();
+            SoundAudioSources[index].PlayLoopingSoundManaged();
         }
 
         /// <summary>
@@ -30,8 +29,7 @@ namespace DigitalRuby.SoundManagerNamespace {
         public void PlaySound(int index) {
             if (Setting.isSoundOff)
                 return;
-            for (int i = 0; i < 1; i++)
-                SoundAudioSources[index].PlayOneShotSoundManaged(SoundAudioSources[index].clip);
+            SoundAudioSources[index].PlayOneShotSoundManaged(SoundAudioSources[index].clip);
         }
 
         public void StopSound(int index) {
