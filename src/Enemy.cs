@@ -12,9 +12,7 @@ public class Enemy:NormalWalker{
 	MaterialColor mColor;
 	
 	/// <summary>
-	/// The kind codes are not in numeric order, and several are used elsewhere as plain numbers
-	/// (BOMBER = 10, MONSTER7 = 15, CACTUS_FLY = 20). Changing a constant's value changes every
-	/// formula that uses it as a number.
+	/// The kind codes are not in numeric order.
 	/// </summary>
 	int type;
 	public const int MONSTER1 = 0;
@@ -407,9 +405,9 @@ public class Enemy:NormalWalker{
 			{
 				hands.Add(rootHand.GetChild(i));
 			}
-			// BOSS2 is 11 here, so this hides the twelfth child under "root". updateBoss5 shows
-			// the same child again at death.
-			child.Find("root").GetChild(BOSS2).gameObject.SetActive(false);
+			// Hides the twelfth child under "root". updateBoss5 shows the same child again at
+			// death.
+			child.Find("root").GetChild(11).gameObject.SetActive(false);
 			isBoss = true;
 			break;
 		case BOSS4:
@@ -469,18 +467,18 @@ public class Enemy:NormalWalker{
 			break;
 		// 16 is ACID_BALL. The damage value is passed to Poison now, but setDamage at the end
 		// later sets this enemy's damage to 30 + 10 × difficulty.
-		case 16:
-			damage = CACTUS_FLY;
+		case ACID_BALL:
+			damage = 20;
 			explodeEff.GetComponent<Poison>().setDamage(damage);	
 			rotateChildSpeed = 5;
 			moveChildSpeed = 15;
 			break;
-		case 7:
+		case BOSS1_HAND:
 			maxHp = 1000;
 			setHp(maxHp);
 			mColor = this.gameObject.GetComponentInChildren<MaterialColor>();
 			break;
-		case 6:
+		case ROOT2:
 			// case 6 is ROOT2. It spawns its own EarthSpikes effect with a nested Enemy set to
 			// kind 7 (BOSS1_HAND). updateRoot2 reads that nested Enemy's hp to decide whether to
 			// return to the attack.
@@ -502,7 +500,7 @@ public class Enemy:NormalWalker{
 			explodeEff.GetComponentInChildren<Enemy>().setExplodeEff(6);
 			explodeEff.GetComponentInChildren<Animation>()["launch"].speed = 0.5f;
 			explodeEff.SetActive(false);
-			explodeEff.GetComponentInChildren<Enemy>().setType(7);
+			explodeEff.GetComponentInChildren<Enemy>().setType(BOSS1_HAND);
 			// This hp is replaced by setHp() at the end, whose default case gives 20 to every kind
 			// it does not list.
 			hp = maxHp = 30000;
@@ -511,7 +509,7 @@ public class Enemy:NormalWalker{
 			action = 0;
 			moveSpeed = 100;
 			break;
-		case 5:
+		case ROOT:
 			pathStep = 2;
 			setSeeker();
 			speedPath = 20;
@@ -530,7 +528,7 @@ public class Enemy:NormalWalker{
 			hp = maxHp = 1000000;
 			setAction(0);
 			break;
-		case 11:
+		case BOSS2:
 			timeNormal = 0.02f;
 			anim.speed = 1;
 			isBoss = true;
@@ -544,7 +542,7 @@ public class Enemy:NormalWalker{
 			moveSpeed = 30;
 			mColor = child.GetComponentInChildren<MaterialColor>();
 			break;
-		case 4:
+		case BOSS0:
 			setSeeker();
 			speedPath = 8;
 			timeNormal = 0.15f;
@@ -559,7 +557,7 @@ public class Enemy:NormalWalker{
 			rotateChildSpeed = 50;
 			mColor = child.GetComponentInChildren<MaterialColor>();
 			break;
-		case 13:
+		case MONSTER6:
 			maxHp = 10000;
 			if(Main.level == 13)
 			{
@@ -568,14 +566,14 @@ public class Enemy:NormalWalker{
 			setHp(maxHp);
 			setAction(0);
 			break;
-		case 8:
+		case BOSS1:
 			maxHp = 10000;
 			setHp(maxHp);
 			setAction(-1);
 			isBoss = true;
 			mColor = child.GetComponentInChildren<MaterialColor>();
 			break;
-		case 2:
+		case MONSTER3:
 			// A MONSTER3 placed at scale 10 or more counts as the large variant. setHp and
 			// setDamage test the same threshold.
 			if(transform.localScale.x < 10){
@@ -585,7 +583,7 @@ public class Enemy:NormalWalker{
 				hp = maxHp = 3000;
 			}
 			break;
-		case 15:
+		case MONSTER7:
 			anim.speed = 2;
 			if(isShoot)
 			{
@@ -624,7 +622,7 @@ public class Enemy:NormalWalker{
 				setSpeed(10);
 			}
 			break;
-		case 0:
+		case MONSTER1:
 		
 			timeNormal = 0.5f;
 			anim.speed = 2;
@@ -698,7 +696,7 @@ public class Enemy:NormalWalker{
 				psmain.startSize = new ParticleSystem.MinMaxCurve(0.3f * scale, 0.6f*scale);
 			}
 			break;
-		case 1:
+		case MONSTER2:
 			timeNormal = 0.25f;
 			speedPath = 4;
 			anim.speed = 1;
@@ -712,7 +710,7 @@ public class Enemy:NormalWalker{
 			hp = maxHp = 400;
 			anim.Play("run", 0, UnityEngine.Random.Range(0, 1));
 			break;
-		case 12:
+		case MONSTER5:
 			timeNormal = 0.5f;
 			setSeeker();
 			hp = maxHp = 2000;
@@ -747,7 +745,7 @@ public class Enemy:NormalWalker{
 				}
 			}
 			break;
-		case 9:
+		case MONSTER4:
 			timeNormal = 0.15f;
 			anim.speed = 1;
 			setSeeker();
@@ -765,7 +763,7 @@ public class Enemy:NormalWalker{
 			// Re-paths about every 50000 s, in practice only when the path runs out.
 			timeRePath = 50000;
 			break;
-		case 10:
+		case BOMBER:
 			// Not a real state, so setAction(0) below is not skipped.
 			action = -100;
 			timeNormal = 0.15f;
@@ -813,7 +811,7 @@ public class Enemy:NormalWalker{
 			}
 			setHp(maxHp);
 			break;
-		case 3:
+		case ELECTRIC:
 			setBlood(-1);
 			timeDelay = 2;
 			break;
@@ -943,9 +941,9 @@ public class Enemy:NormalWalker{
 			hp = 1000 + Main.difficult*300;
 			break;
 		default:
-			// CACTUS_FLY is 20, so every unlisted kind (roots, electric, plasma beam, acid ball
-			// and others) ends at 20 hp.
-			hp = CACTUS_FLY;
+			// Every unlisted kind (roots, electric, plasma beam, acid ball and others) ends at
+			// 20 hp.
+			hp = 20;
 			break;
 		}
 		// maxHp follows the computed hp so the boss bar fraction starts at 1.
@@ -963,13 +961,13 @@ public class Enemy:NormalWalker{
 		case MONSTER1:
 			// Base 10, or 5 / 20 / 50 for scales 0.5 / 1.5 / 2.5, then × (difficulty + 1). For
 			// example, scale 1.5 on difficulty 2 gives 60.
-			damage = BOMBER;
+			damage = 10;
 			if(scale == 0.5f)
 			{
 				damage = 5;
 			}else if(scale == 1.5f)
 			{
-				damage = CACTUS_FLY;	
+				damage = 20;	
 			}else if(scale == 2.5f)
 			{
 				damage = 50;
@@ -978,12 +976,12 @@ public class Enemy:NormalWalker{
 			break;
 		case MONSTER2:
 			if(isShoot)
-				damage = MONSTER7 + Main.difficult * 7;
+				damage = 15 + Main.difficult * 7;
 			else
-				damage = CACTUS_FLY + Main.difficult * 15;
+				damage = 20 + Main.difficult * 15;
 			break;
 		case MONSTER3:
-			damage = 30 + Main.difficult * BOMBER;
+			damage = 30 + Main.difficult * 10;
 			// Integer percent. For example, 40 becomes 60 at large size, and then 78 on level 17.
 			if(transform.localScale.x >= 10)
 				damage += damage * 50 / 100;
@@ -997,9 +995,9 @@ public class Enemy:NormalWalker{
 		case BOMBER:
 			// 15 + 5 × difficulty. Non-shooters add 10. Shooters on level 8 multiply by 5 +
 			// difficulty: for example, difficulty 2 gives 25 × 7 = 175.
-			damage = MONSTER7 + Main.difficult * 5;
+			damage = 15 + Main.difficult * 5;
 			if(!isShoot)
-				damage += BOMBER;
+				damage += 10;
 			else
 				if(Main.level == 8)
 			{
@@ -1014,14 +1012,14 @@ public class Enemy:NormalWalker{
 			damage = 50 + Main.difficult*25;
 			break;
 		case PLASMA_BEAM:
-			damage = 40 + Main.difficult * BOMBER;
+			damage = 40 + Main.difficult * 10;
 			break;
 		case ROOT2:
 		case BOSS1_HAND:
 			damage = 40 + Main.difficult * 15;
 			break;
 		case ELECTRIC:
-			damage = MONSTER7 + Main.difficult * 3;
+			damage = 15 + Main.difficult * 3;
 			break;
 		case MONSTER5:
 			damage = 60 + Main.difficult * 10;
@@ -1047,11 +1045,11 @@ public class Enemy:NormalWalker{
 		case BOSS4:		
 			damage = 500 + Main.difficult*150;
 			break;
-		case 16:
-			damage = 30 + Main.difficult*BOMBER;
+		case ACID_BALL:
+			damage = 30 + Main.difficult*10;
 			break;
 		default:
-			damage = BOMBER;
+			damage = 10;
 			break;
 		}
 	}
@@ -1237,7 +1235,7 @@ public class Enemy:NormalWalker{
 			// double speed.
 			if(hp < maxHp * 70 /100)
 			{
-				pathStep = BOMBER;
+				pathStep = 10;
 			}
 			timeAction =0;
 			animEvent.isThrow = false;animEvent.isAttack = false; animEvent.isFinish = false;
@@ -1260,7 +1258,7 @@ public class Enemy:NormalWalker{
 			}
 			if(action == 1)
 			{
-				if(pathStep == BOMBER)
+				if(pathStep == 10)
 				{
 					anim.speed = 2;
 				}
@@ -1394,7 +1392,7 @@ public class Enemy:NormalWalker{
 				anim.speed = 1;
 				anim.Play("attack");
 			}
-		}else if(type == 9)
+		}else if(type == MONSTER4)
 		{
 			if(action == 0)
 			{
@@ -1474,7 +1472,7 @@ public class Enemy:NormalWalker{
 			}
 			if(action == 5)
 			{
-				GameObject g = Main.pool.getBulletPool(MONSTER5);
+				GameObject g = Main.pool.getBulletPool(12);
 				g.transform.SetParent(child);
 				g.transform.eulerAngles = Vector3.zero;
 				g.transform.localScale = Vector3.one/5;
@@ -1482,7 +1480,7 @@ public class Enemy:NormalWalker{
 				g.transform.forward = child.forward;
 				g.GetComponent<Bullet>().setLife(10);
 				g.GetComponent<Bullet>().setPool(true);
-				g.GetComponent<Bullet>().setType(MONSTER5);
+				g.GetComponent<Bullet>().setType(Bullet.LASER_MONSTER);
 				ParticleSystem[] vPS = child.Find("root").GetComponentsInChildren<ParticleSystem>();
 				anim.Play("run");
 				for(int i =0;i<vPS.Length;i++)
@@ -1689,13 +1687,13 @@ public class Enemy:NormalWalker{
 			{
 				// Roots and bosses never die on contact. They only request a fresh path to keep
 				// pushing.
-				if(type == 5 || isBoss || type == ROOT2)
+				if(type == ROOT || isBoss || type == ROOT2)
 				{
 					currP = null;
 					repeatRate = 0;
 					seeker.StartPath (transform.position, targetPosition);
 				}else{
-					if(type == 9 || type == MONSTER5 || type == PLASMA_BEAM || type == MONSTER5)
+					if(type == MONSTER4 || type == MONSTER5 || type == PLASMA_BEAM || type == MONSTER5)
 					{
 
 						seeker.StartPath (transform.position, Main.p.transform.position);
@@ -1773,12 +1771,12 @@ public class Enemy:NormalWalker{
 		{
 			// Small MONSTER1 die within 3.5 units of the boss, and non-shooting-boss MONSTER2
 			// within 5, so they do not pile inside it.
-			if(type == 0 && Vector3.Distance(Main.getInstance().bossTransform.position, transform.position) <= 3.5f)
+			if(type == MONSTER1 && Vector3.Distance(Main.getInstance().bossTransform.position, transform.position) <= 3.5f)
 			{
-			if(type == 0)
+			if(type == MONSTER1)
 				die(transform.position, transform.up);
 			}
-			if(type == 1 && Vector3.Distance(Main.getInstance().bossTransform.position, transform.position) <= 5)
+			if(type == MONSTER2 && Vector3.Distance(Main.getInstance().bossTransform.position, transform.position) <= 5)
 			{
 			if(!Main.getInstance().bossTransform.GetComponentInChildren<Enemy>().isShoot)
 					die(transform.position, transform.up);
@@ -1828,7 +1826,7 @@ public class Enemy:NormalWalker{
 					explodeEff.transform.position = Main.p.transform.position;
 					explodeEff.transform.rotation = Main.p.transform.rotation;
 					Main.p.stopMove = true;
-					Main.sound.PlaySound(BOSS5);
+					Main.sound.PlaySound(21);
 				}
 				else
 				{
@@ -1918,7 +1916,7 @@ public class Enemy:NormalWalker{
 					acidBall.transform.rotation = child.transform.rotation;
 					acidBall.transform.rotation = Quaternion.FromToRotation(acidBall.transform.forward, transform.up) * acidBall.transform.rotation;
 					acidBall.GetComponent<Bullet>().setChild();
-					acidBall.GetComponent<Bullet>().setType(16);
+					acidBall.GetComponent<Bullet>().setType(Bullet.ROCK_ROLL);
 					acidBall.GetComponent<Bullet>().damage = damage;
 					if(Main.inPlayerRange(gameObject))
 					Main.sound.PlaySound(13);
@@ -1953,7 +1951,7 @@ public class Enemy:NormalWalker{
 				// Touch damage of 10 every 0.3 s within 3 units, with a push back.
 				if(Vector3.Distance(gameObject.transform.position, Main.p.transform.position) <= 3)
 				{
-					Main.p.hitHp(BOMBER, hit.point, Main.p.transform.rotation);
+					Main.p.hitHp(10, hit.point, Main.p.transform.rotation);
 					Main.getInstance().moveBack(-(Main.p.transform.position - transform.position), 0.25f);
 				}
 
@@ -2132,7 +2130,7 @@ public class Enemy:NormalWalker{
 				GameObject laser = child.GetChild(1).gameObject;
 				laser.GetComponent<Bullet>().setLife(5);
 				laser.GetComponent<Bullet>().setPool(true);
-				laser.GetComponent<Bullet>().setType(MONSTER5);
+				laser.GetComponent<Bullet>().setType(Bullet.LASER_MONSTER);
 				
 			}
 			timeShoot +=Time.deltaTime;
@@ -2172,7 +2170,7 @@ public class Enemy:NormalWalker{
 			{
 				timeSound = 0;
 				if(Main.inPlayerRange(gameObject))
-				Main.sound.PlaySound(PLASMA_BEAM);
+				Main.sound.PlaySound(18);
 			}
 			if(Physics.Raycast(r, out hit, 30, layerPlayer))
 			{
@@ -2216,7 +2214,7 @@ public class Enemy:NormalWalker{
 				GameObject laser = child.GetChild(1).gameObject;
 				laser.GetComponent<Bullet>().setLife(5000);
 				laser.GetComponent<Bullet>().setPool(true);
-				laser.GetComponent<Bullet>().setType(MONSTER5);
+				laser.GetComponent<Bullet>().setType(Bullet.LASER_MONSTER);
 					anim.Play("run");
 				setAction(3);
 			}
@@ -2298,7 +2296,7 @@ public class Enemy:NormalWalker{
 				}
 				if(timeDelay <= 0)
 				{
-					if(type == 6)
+					if(type == ROOT2)
 					{
 						EllipsoidParticleEmitter[] es = child.GetComponentsInChildren<EllipsoidParticleEmitter>();
 						for(int i = 0;i<es.Length;i++)
@@ -2525,7 +2523,7 @@ public class Enemy:NormalWalker{
 				action = -100;
 				anim.CrossFade("dead", 0.5f);
 				Main.sound.PlaySound(46);
-				child.Find("root").GetChild(BOSS2).gameObject.SetActive(true);
+				child.Find("root").GetChild(11).gameObject.SetActive(true);
 				Mission.killBoss();
 			}
 			return;
@@ -2595,14 +2593,14 @@ public class Enemy:NormalWalker{
 				for(int i =0;i<vCol.Length;i++){
 					if(i >= 3)
 					{
-						GameObject ge = Main.pool.getEffectPool(BOSS2);
+						GameObject ge = Main.pool.getEffectPool(11);
 						ge.transform.position = vCol[i].transform.position;
 						ge.transform.up = vCol[i].transform.up;
 						Main.setGroundTransform(ge);
 					}
 					if(i >= 4)
 					{
-						GameObject ge = Main.pool.getEffectPool(MONSTER5);
+						GameObject ge = Main.pool.getEffectPool(12);
 						ge.transform.position = vCol[i].transform.position;
 						ge.transform.up = vCol[i].transform.up;
 						Main.setGroundTransform(ge);
@@ -2642,7 +2640,7 @@ public class Enemy:NormalWalker{
 				if(timeBoss0Shoot > 5.5f)
 				{
 					timeBoss0Shoot = 5;
-					Main.p.hitHp(damage/BOMBER, Main.p.transform.position, Main.p.transform.rotation);
+					Main.p.hitHp(damage/10, Main.p.transform.position, Main.p.transform.rotation);
 				}
 			}
 		}
@@ -2975,7 +2973,7 @@ public class Enemy:NormalWalker{
 					GameObject web = Lib.loadGameObj(LoadResources.web);
 					web.transform.position = head.transform.position;
 					web.transform.SetParent(GameObject.Find("Web").transform);
-					web.GetComponent<Bullet>().setType(19);
+					web.GetComponent<Bullet>().setType(Bullet.WEB);
 					web.GetComponent<Bullet>().setTo(Main.p.transform.position + Main.p.transform.up*2);
 				}
 				if(animEvent.isFinish)
@@ -3040,7 +3038,7 @@ public class Enemy:NormalWalker{
 			}
 			if(animEvent.isFinish)
 			{
-				Main.sound.PlaySound(BOMBER);
+				Main.sound.PlaySound(10);
 				animEvent.isFinish = false;
 			}
 			if(action != -100)
@@ -3102,7 +3100,7 @@ public class Enemy:NormalWalker{
 			{
 				animEvent.isAttack = false;
 				Main.shaking = 0.1f;
-				Main.sound.PlaySound(BOMBER);
+				Main.sound.PlaySound(10);
 			}
 			if(Vector3.Distance(gameObject.transform.position, Main.p.transform.position) <= 15)
 			{
@@ -3292,7 +3290,7 @@ public class Enemy:NormalWalker{
 			if(isShoot)
 			{
 				// notMove bombers fire from 30 units, others from 15 (MONSTER7).
-				if(Vector3.Distance(Main.p.transform.position, transform.position) <= (notMove?30:MONSTER7))
+				if(Vector3.Distance(Main.p.transform.position, transform.position) <= (notMove?30:15))
 				{
 					setAction(1);
 				}
@@ -3332,7 +3330,7 @@ public class Enemy:NormalWalker{
 				}
 				Bullet b = boom.GetComponent<Bullet>();
 				b.notUpdate = false;
-				b.setType(13);
+				b.setType(Bullet.BOMB_THROW);
 				b.setPlayerHit();
 				b.setSpeed(notMove?30:25);
 				b.setPool(true);
@@ -3418,7 +3416,7 @@ public class Enemy:NormalWalker{
 				plasma.transform.position = vPos;
 				plasma.transform.rotation = Main.p.transform.rotation;
 				Main.setGroundTransform(plasma);
-				plasma.GetComponent<Enemy>().setType(18);
+				plasma.GetComponent<Enemy>().setType(PLASMA_BEAM);
 				plasma.GetComponent<Enemy>().setTimeLive(-1);
 			}
 		}
@@ -4209,7 +4207,7 @@ public class Enemy:NormalWalker{
 				bullet.transform.rotation = transform.rotation;
 				bullet.transform.position += bullet.transform.forward*2;
 				b.setChild();
-				b.setType(11);
+				b.setType(Bullet.BULLET_PLASMA);
 				b.damage = damage;
 				if(Main.inPlayerRange(bullet))
 					{
@@ -4484,7 +4482,7 @@ public class Enemy:NormalWalker{
 		if(explodeEff != null)
 		{
 			// Bosses show a death effect only for BOSS2 (11).
-			if(!isBoss || isBoss && type == 11)
+			if(!isBoss || isBoss && type == BOSS2)
 			{
 				explodeEff.transform.localScale = Vector3.one;
 				explodeEff.transform.localScale *= scale;
@@ -4534,13 +4532,13 @@ public class Enemy:NormalWalker{
 				Main.setHintBoss(1,4);
 				Main.getInstance().bossTransform.GetComponentInChildren<Enemy>().action = 2;
 			}
-			if(type == 0)
+			if(type == MONSTER1)
 			{
 				// The giant MONSTER1 bursts into a ring of small spawns on death.
 				if(scale == 2.5f)
 				{
 					RandomCreate.createSurround(transform, 5, 0.01f, 1, 1, false, 0.01f);
-					RandomCreate.createSurround(transform, 50, 0.1f, BOMBER, 1, false, 5);
+					RandomCreate.createSurround(transform, 50, 0.1f, 10, 1, false, 5);
 				}
 			}	
 			Main.sound.PlaySound(4);
@@ -4596,7 +4594,7 @@ public class Enemy:NormalWalker{
 				Bullet b = ex.GetComponent<Bullet>();
 			b.setPlayerHit();
 				b.setPool(true);
-				b.setType(13);
+				b.setType(Bullet.BOMB_THROW);
 				b.damage = damage;
 				b.explode();
 			gameObject.SetActive(false);
@@ -4761,7 +4759,7 @@ public class Enemy:NormalWalker{
 			if(bomb)
 			{
 				sType = 1;
-				star = Main.pool.getEffectPool(MONSTER7);
+				star = Main.pool.getEffectPool(15);
 				bomb = false;
 				star.transform.localScale = Vector3.one*14;
 			}else if(health)
@@ -4955,7 +4953,7 @@ public class Enemy:NormalWalker{
 			}
 			// Hitting BOSS2 while it circles after its first attack drops it into state 5 with an
 			// explosion.
-			if(type == 11 && action == 3 && isFirst == false )
+			if(type == BOSS2 && action == 3 && isFirst == false )
 			{
 				setAction(5);
 				GameObject boom = Lib.loadGameObj(LoadResources.explode[2]);
