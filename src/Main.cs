@@ -532,7 +532,7 @@ public class Main : MonoBehaviour {
         }
         if ( item.getID() == 0 ) {
             GameObject b = p.getPool().getBulletPool( 26 );
-            b.GetComponent<Bullet>().setType( 26 );
+            b.GetComponent<Bullet>().setType( Bullet.BOMB_THROW_ME );
             b.GetComponent<Bullet>().setEnemySingleHit();
             b.GetComponent<Bullet>().setSpeed( 15 );
             b.GetComponent<Bullet>().setPool( true );
@@ -549,7 +549,7 @@ public class Main : MonoBehaviour {
         }
         if ( item.getID() == 3 ) {
             GameObject x = p.getPool().getBulletPool( 27 );
-            x.GetComponent<Bullet>().setType( 27 );
+            x.GetComponent<Bullet>().setType( Bullet.ENERGY_EXPLODE );
             x.GetComponent<Bullet>().setLife( 6 );
             x.GetComponent<Bullet>().setPool( true );
             x.transform.position = p.getTransform().position;
@@ -930,10 +930,10 @@ public class Main : MonoBehaviour {
         pool.setEffectPool( 6, 20, LoadResources.crack2 );
         pool.setEffectPool( 1, 10, LoadResources.appears[2] );
         boss = Lib.loadGameObj( Lib.loadResource( "prefabs/Monster/Boss3" ) ).GetComponent<Enemy>();
-        boss.setType( 14 );
+        boss.setType( Enemy.BOSS3 );
         bossTransform = boss.gameObject.transform;
         bossBullet = boss.child.GetComponentInChildren<Bullet>();
-        bossBullet.setType( 17 );
+        bossBullet.setType( Bullet.ROCK_BOSS );
 
         bossBullet.setPool( true );
         bossBullet.setExplodeEff( 8 );
@@ -974,7 +974,7 @@ public class Main : MonoBehaviour {
         imgBossHp.transform.parent.gameObject.SetActive( true );
 
         boss = GameObject.Find( "Boss2" ).transform.GetComponentInChildren<Enemy>();
-        boss.setType( 11 );
+        boss.setType( Enemy.BOSS2 );
         boss.setExplodeEff( 9 );
 
         bossTransform = boss.gameObject.transform;
@@ -992,12 +992,12 @@ public class Main : MonoBehaviour {
         for ( int i = 0; i < col.Length; i++ ) {
             Transform target = col[i].transform;
             Vector3 poss = target.position;
-            GameObject item0 = pool.getEnemyPool( 18 );
-            item0.transform.position = poss;
-            item0.transform.rotation = target.rotation;
-            setGroundTransform( item0 );
-            item0.GetComponent<Enemy>().child.GetChild( 0 ).gameObject.SetActive( false );
-            item0.GetComponent<Enemy>().setType( 18 );
+            GameObject monster = pool.getEnemyPool( 18 );
+            monster.transform.position = poss;
+            monster.transform.rotation = target.rotation;
+            setGroundTransform( monster );
+            monster.GetComponent<Enemy>().child.GetChild( 0 ).gameObject.SetActive( false );
+            monster.GetComponent<Enemy>().setType( Enemy.PLASMA_BEAM );
         }
     }
     private void initLevel8() {
@@ -1039,12 +1039,12 @@ public class Main : MonoBehaviour {
         for ( int i = 0; i < col.Length; i++ ) {
             Transform target = col[i].transform;
             Vector3 poss = target.position;
-            GameObject item0 = pool.getEnemyPool( 18 );
-            item0.transform.position = poss;
-            item0.transform.rotation = target.rotation;
-            setGroundTransform( item0 );
-            item0.GetComponent<Enemy>().child.GetChild( 0 ).gameObject.SetActive( false );
-            item0.GetComponent<Enemy>().setType( 18 );
+            GameObject monster = pool.getEnemyPool( 18 );
+            monster.transform.position = poss;
+            monster.transform.rotation = target.rotation;
+            setGroundTransform( monster );
+            monster.GetComponent<Enemy>().child.GetChild( 0 ).gameObject.SetActive( false );
+            monster.GetComponent<Enemy>().setType( Enemy.PLASMA_BEAM );
         }
     }
 
@@ -1080,7 +1080,7 @@ public class Main : MonoBehaviour {
         pool.setEnemyPool( 1, 50, LoadResources.enemy[1], 1 );
         pool.setBulletPool( 11, 100, LoadResources.bulletPlasma, 4 );
         boss = GameObject.Find( "Boss" ).GetComponent<Enemy>();
-        boss.setType( 8 );
+        boss.setType( Enemy.BOSS1 );
 
         // Creates one hidden copy of enemy 3 at the boss, and tracks it as bossTransform instead
         // of the boss itself.
@@ -1089,7 +1089,7 @@ public class Main : MonoBehaviour {
             Lib.ScaleParticleEmitter( b, 2 );
             b.transform.position = boss.transform.position;
             b.transform.rotation = boss.transform.rotation;
-            b.transform.GetComponent<Enemy>().setType( 6 );
+            b.transform.GetComponent<Enemy>().setType( Enemy.ROOT2 );
             b.SetActive( false );
             bossTransform = b.transform;
         }
@@ -1097,7 +1097,7 @@ public class Main : MonoBehaviour {
     private void initLevel4() {
         imgBossHp.transform.parent.gameObject.SetActive( true );
         boss = GameObject.Find( "Boss" ).transform.GetComponentInChildren<Enemy>();
-        boss.setType( 4 );
+        boss.setType( Enemy.BOSS0 );
         bossTransform = boss.gameObject.transform;
         maxTimeUpdate = 360;
         pool.setEnemyPool( 0, 50, LoadResources.enemy[0], 0 );
@@ -1116,7 +1116,7 @@ public class Main : MonoBehaviour {
         pool.setEffectPool( 9, 10, LoadResources.dustBoss );
         imgBossHp.transform.parent.gameObject.SetActive( true );
         boss = GameObject.Find( "Boss" ).transform.GetComponentInChildren<Enemy>();
-        boss.setType( 21 );
+        boss.setType( Enemy.BOSS5 );
         bossTransform = boss.gameObject.transform;
         pool.setBulletPool( 22, 10, LoadResources.darkSmoke, -1 );
         pool.setEffectPool( 11, 10, LoadResources.rockDrill2 );
@@ -1162,7 +1162,7 @@ public class Main : MonoBehaviour {
     private void initLevel19() {
         Enemy l = GameObject.Find( "Boss" ).GetComponent<Enemy>();
         web = GameObject.Find( "Web" ).transform;
-        l.setType( 17 );
+        l.setType( Enemy.BOSS4 );
         l.setTimeDelay( 6 );
         pool.setEnemyPool( 15, 150, LoadResources.enemy[8], 10 );
         pool.setEffectPool( 6, 4, LoadResources.crack2 );
@@ -1192,7 +1192,7 @@ public class Main : MonoBehaviour {
             plant.name = i + string.Empty;
             plant.transform.localEulerAngles = p.GetChild( i ).localEulerAngles;
             plant.GetComponent<Enemy>().setLastScale( plant.transform.localScale.x );
-            plant.GetComponent<Enemy>().setType( 2 );
+            plant.GetComponent<Enemy>().setType( Enemy.MONSTER3 );
             plant.GetComponent<Enemy>().child.gameObject.SetActive( true );
             setGroundTransform( p.gameObject );
             int numStar = 8 + difficult * 2;
@@ -1215,7 +1215,7 @@ public class Main : MonoBehaviour {
                     // Stars here are pinned in place (notUpdate) and live for 3000, each worth 2
                     // money.
                     obj.GetComponent<ItemDrop>().notUpdate = true;
-                    obj.GetComponent<ItemDrop>().setType( 0 );
+                    obj.GetComponent<ItemDrop>().setType( ItemDrop.STAR );
                     obj.GetComponent<ItemDrop>().initStar();
                     obj.GetComponent<ItemDrop>().setTimeLive( 3000 );
                     obj.GetComponent<ItemDrop>().setMoney( 2 );
@@ -1242,7 +1242,7 @@ public class Main : MonoBehaviour {
             plant.name = i + string.Empty;
             plant.transform.localEulerAngles = p.GetChild( i ).localEulerAngles;
             plant.GetComponent<Enemy>().setLastScale( plant.transform.localScale.x );
-            plant.GetComponent<Enemy>().setType( 2 );
+            plant.GetComponent<Enemy>().setType( Enemy.MONSTER3 );
             plant.GetComponent<Enemy>().child.gameObject.SetActive( true );
             setGroundTransform( p.gameObject );
         }
@@ -1256,7 +1256,7 @@ public class Main : MonoBehaviour {
             g.transform.position = p.GetChild( i ).transform.position;
             g.transform.rotation = p.GetChild( i ).transform.rotation;
             g.transform.localScale = Vector3.one;
-            g.transform.GetComponent<Enemy>().setType( 5 );
+            g.transform.GetComponent<Enemy>().setType( Enemy.ROOT );
             g.transform.SetParent( hold );
             g.transform.GetComponent<Enemy>().child.gameObject.SetActive( false );
             g.SetActive( false );
@@ -1627,8 +1627,6 @@ public class Main : MonoBehaviour {
         // Rounds up to tenths before the clock is formatted. For example, 12.31 becomes 12.4,
         // shown as 12 seconds.
         float t1 = Mathf.Ceil( totalTime * 10.0f ) / 10.0f;
-        string text = t1 + string.Empty;
-        int t2 = (int)( t1 );
         time.text = Lib.getTime( (int)( t1 ) );
     }
 
@@ -1650,7 +1648,7 @@ public class Main : MonoBehaviour {
             GameObject g = pool.getEnemyPool( 13 );
             g.transform.position = pos.GetChild( i ).transform.position;
             g.transform.rotation = pos.GetChild( i ).transform.rotation;
-            g.GetComponent<Enemy>().setType( 13 );
+            g.GetComponent<Enemy>().setType( Enemy.MONSTER6 );
             g.GetComponent<Enemy>().child.name = "TEST";
         }
 
@@ -1742,7 +1740,7 @@ public class Main : MonoBehaviour {
                 GameObject p = pool.getEnemyPool( 16 );
                 p.transform.position = pi.position;
                 p.transform.rotation = pi.rotation;
-                p.GetComponent<Enemy>().setType( 16 );
+                p.GetComponent<Enemy>().setType( Enemy.ACID_BALL );
                 p.GetComponent<Enemy>().setSpeed( 10 );
                 p.GetComponent<Enemy>().setTimeDelay( 2 );
                 p.GetComponent<Enemy>().setTimeLive( 10 );
@@ -1754,7 +1752,7 @@ public class Main : MonoBehaviour {
                     GameObject p = pool.getEnemyPool( 16 );
                     p.transform.position = pi.position;
                     p.transform.rotation = pi.rotation;
-                    p.GetComponent<Enemy>().setType( 16 );
+                    p.GetComponent<Enemy>().setType( Enemy.ACID_BALL );
                     p.GetComponent<Enemy>().setSpeed( 10 );
                     p.GetComponent<Enemy>().setTimeDelay( 2 );
                     p.GetComponent<Enemy>().setTimeLive( 10 );
@@ -2053,7 +2051,7 @@ public class Main : MonoBehaviour {
                 numEnemy = 6;
             }
             for ( int i = 0; i < 6; i++ ) {
-                RandomCreate.createMonterPortal( p1.GetChild( i ), 2, 12, eachTime, numEnemy, ( i % 3 == 0 ) ? true : false );
+                RandomCreate.createMonterPortal( p1.GetChild( i ), 2, 12, eachTime, numEnemy, i % 3 == 0 );
             }
 
             timeCount = 10;
@@ -2174,7 +2172,7 @@ public class Main : MonoBehaviour {
                 numEnemy = 4;
             }
             for ( int i = 0; i < 6 + difficult; i++ ) {
-                RandomCreate.createMonterPortal( p1.GetChild( i ), 2, 12, eachTime, numEnemy, ( i % 2 == 0 ) ? true : false );
+                RandomCreate.createMonterPortal( p1.GetChild( i ), 2, 12, eachTime, numEnemy, i % 2 == 0 );
             }
 
             timeCount = 10;
@@ -2279,16 +2277,16 @@ public class Main : MonoBehaviour {
                 // alternates sides between steps 1 and 12.
                 Vector3 pos = p1.GetChild( step % 2 == 0 ? 0 : 1 ).position;
 
-                GameObject item0 = pool.getEnemyPool( 18 );
+                GameObject monster = pool.getEnemyPool( 18 );
                 Transform target = p1.GetChild( step % 2 == 0 ? 0 : 1 );
-                item0.transform.position = pos;
-                item0.transform.rotation = target.transform.rotation;
-                item0.transform.rotation = Quaternion.FromToRotation( item0.transform.forward, p.transform.position - this.transform.position ) * item0.transform.rotation;
-                item0.transform.rotation = Quaternion.FromToRotation( item0.transform.up, target.transform.up ) * item0.transform.rotation;
-                setGroundTransform( item0 );
-                item0.GetComponent<Enemy>().setType( 18 );
-                item0.GetComponent<Enemy>().setTimeLive( -1 );
-                item0.GetComponent<Enemy>().setSpeed( 10 + difficult * 2 );
+                monster.transform.position = pos;
+                monster.transform.rotation = target.transform.rotation;
+                monster.transform.rotation = Quaternion.FromToRotation( monster.transform.forward, p.transform.position - this.transform.position ) * monster.transform.rotation;
+                monster.transform.rotation = Quaternion.FromToRotation( monster.transform.up, target.transform.up ) * monster.transform.rotation;
+                setGroundTransform( monster );
+                monster.GetComponent<Enemy>().setType( Enemy.PLASMA_BEAM );
+                monster.GetComponent<Enemy>().setTimeLive( -1 );
+                monster.GetComponent<Enemy>().setSpeed( 10 + difficult * 2 );
             }
 
             timeCount = 10;
@@ -2394,32 +2392,32 @@ public class Main : MonoBehaviour {
         timeCreate1 += Time.deltaTime;
         if ( timeCreate1 > 2 && step < 4 ) {
             timeCreate1 = 0;
-            GameObject item0 = pool.getEnemyPool( 19 );
+            GameObject monster = pool.getEnemyPool( 19 );
             Vector3 new_direction = Quaternion.AngleAxis( UnityEngine.Random.Range( 0, 360 ), p.transform.up ) * p.transform.forward;
-            item0.transform.position = p.transform.position + new_direction * UnityEngine.Random.Range( 8, 10 ) + ( p.transform.up * 1 );
-            item0.transform.rotation = p.transform.rotation;
-            Vector3 temp = item0.transform.position;
+            monster.transform.position = p.transform.position + new_direction * UnityEngine.Random.Range( 8, 10 ) + ( p.transform.up * 1 );
+            monster.transform.rotation = p.transform.rotation;
+            Vector3 temp = monster.transform.position;
             // Grounding falls back in order: 5 units forward, back, right, then left of the first
             // point. Each check runs on the position set by the one before it, and the last resort
             // is the player's own spot.
-            if ( !setGroundTransform( item0 ) ) {
-                item0.transform.position = temp + item0.transform.forward * 5;
+            if ( !setGroundTransform( monster ) ) {
+                monster.transform.position = temp + monster.transform.forward * 5;
             }
-            if ( !setGroundTransform( item0 ) ) {
-                item0.transform.position = temp - item0.transform.forward * 5;
+            if ( !setGroundTransform( monster ) ) {
+                monster.transform.position = temp - monster.transform.forward * 5;
             }
-            if ( !setGroundTransform( item0 ) ) {
-                item0.transform.position = temp + item0.transform.right * 5;
+            if ( !setGroundTransform( monster ) ) {
+                monster.transform.position = temp + monster.transform.right * 5;
             }
-            if ( !setGroundTransform( item0 ) ) {
-                item0.transform.position = temp - item0.transform.right * 5;
+            if ( !setGroundTransform( monster ) ) {
+                monster.transform.position = temp - monster.transform.right * 5;
             }
-            if ( !setGroundTransform( item0 ) ) {
-                item0.transform.position = p.transform.position;
-                item0.transform.rotation = p.transform.rotation;
+            if ( !setGroundTransform( monster ) ) {
+                monster.transform.position = p.transform.position;
+                monster.transform.rotation = p.transform.rotation;
             }
-            item0.GetComponent<Enemy>().setShoot( false );
-            item0.GetComponent<Enemy>().setType( 19 );
+            monster.GetComponent<Enemy>().setShoot( false );
+            monster.GetComponent<Enemy>().setType( Enemy.CACTUS );
 
         }
         timeCreate2 += Time.deltaTime;
@@ -2427,18 +2425,18 @@ public class Main : MonoBehaviour {
         if ( timeCreate2 > r && step >= 4 ) {
             timeCreate2 = 0;
             for ( int i = 0; i < 2; i++ ) {
-                GameObject item0 = pool.getEnemyPool( 20 );
+                GameObject monster = pool.getEnemyPool( 20 );
                 Transform target = planet.Find( "Pos" + ( i + 1 ) );
                 Vector3 new_direction = Quaternion.AngleAxis( UnityEngine.Random.Range( 0, 360 ), target.GetChild( 0 ).up ) * target.GetChild( 0 ).forward;
-                item0.transform.position = target.GetChild( 0 ).position + new_direction * 1;
-                item0.transform.up = target.GetChild( 0 ).up;
+                monster.transform.position = target.GetChild( 0 ).position + new_direction * 1;
+                monster.transform.up = target.GetChild( 0 ).up;
 
                 Vector3 new_direction1 = Quaternion.AngleAxis( UnityEngine.Random.Range( 0, 360 ), target.GetChild( 1 ).up ) * target.GetChild( 1 ).forward;
                 Vector3 to = target.GetChild( 1 ).position + new_direction1 * 1;
 
-                item0.GetComponent<Enemy>().setShoot( true );
-                item0.GetComponent<Enemy>().setType( 20 );
-                item0.GetComponent<Enemy>().setPosTo( to );
+                monster.GetComponent<Enemy>().setShoot( true );
+                monster.GetComponent<Enemy>().setType( Enemy.CACTUS_FLY );
+                monster.GetComponent<Enemy>().setPosTo( to );
 
             }
         }
@@ -2467,30 +2465,30 @@ public class Main : MonoBehaviour {
                         }
                         startTransform.Rotate( 0, 24, 0 );
                     }
-                    GameObject item0 = pool.getEnemyPool( 19 );
+                    GameObject monster = pool.getEnemyPool( 19 );
                     Vector3 new_direction = Quaternion.AngleAxis( UnityEngine.Random.Range( 0, 360 ), p.transform.up ) * p.transform.forward;
-                    item0.transform.position = p.transform.position + new_direction * UnityEngine.Random.Range( 8, 10 ) + ( p.transform.up * 5 );
-                    item0.transform.rotation = p.transform.rotation;
-                    Vector3 temp = item0.transform.position;
-                    if ( !setGroundTransform( item0 ) ) {
-                        item0.transform.position = temp + item0.transform.forward * 5;
+                    monster.transform.position = p.transform.position + new_direction * UnityEngine.Random.Range( 8, 10 ) + ( p.transform.up * 5 );
+                    monster.transform.rotation = p.transform.rotation;
+                    Vector3 temp = monster.transform.position;
+                    if ( !setGroundTransform( monster ) ) {
+                        monster.transform.position = temp + monster.transform.forward * 5;
                     }
-                    if ( !setGroundTransform( item0 ) ) {
-                        item0.transform.position = temp - item0.transform.forward * 5;
+                    if ( !setGroundTransform( monster ) ) {
+                        monster.transform.position = temp - monster.transform.forward * 5;
                     }
-                    if ( !setGroundTransform( item0 ) ) {
-                        item0.transform.position = temp + item0.transform.right * 5;
+                    if ( !setGroundTransform( monster ) ) {
+                        monster.transform.position = temp + monster.transform.right * 5;
                     }
-                    if ( !setGroundTransform( item0 ) ) {
-                        item0.transform.position = temp - item0.transform.right * 5;
+                    if ( !setGroundTransform( monster ) ) {
+                        monster.transform.position = temp - monster.transform.right * 5;
                     }
-                    if ( !setGroundTransform( item0 ) ) {
-                        item0.transform.position = p.transform.position;
-                        item0.transform.rotation = p.transform.rotation;
+                    if ( !setGroundTransform( monster ) ) {
+                        monster.transform.position = p.transform.position;
+                        monster.transform.rotation = p.transform.rotation;
                     }
-                    item0.GetComponent<Enemy>().scale = 2.5f;
-                    item0.GetComponent<Enemy>().setShoot( false );
-                    item0.GetComponent<Enemy>().setType( 19 );
+                    monster.GetComponent<Enemy>().scale = 2.5f;
+                    monster.GetComponent<Enemy>().setShoot( false );
+                    monster.GetComponent<Enemy>().setType( Enemy.CACTUS );
                     break;
                 case 3:
                 case 5:
@@ -2508,30 +2506,30 @@ public class Main : MonoBehaviour {
                         }
                         startTransform.Rotate( 0, 24, 0 );
                     }
-                    item0 = pool.getEnemyPool( 19 );
+                    monster = pool.getEnemyPool( 19 );
                     new_direction = Quaternion.AngleAxis( UnityEngine.Random.Range( 0, 360 ), p.transform.up ) * p.transform.forward;
-                    item0.transform.position = p.transform.position + new_direction * UnityEngine.Random.Range( 8, 10 ) + ( p.transform.up * 5 );
-                    item0.transform.rotation = p.transform.rotation;
-                    temp = item0.transform.position;
-                    if ( !setGroundTransform( item0 ) ) {
-                        item0.transform.position = temp + item0.transform.forward * 5;
+                    monster.transform.position = p.transform.position + new_direction * UnityEngine.Random.Range( 8, 10 ) + ( p.transform.up * 5 );
+                    monster.transform.rotation = p.transform.rotation;
+                    temp = monster.transform.position;
+                    if ( !setGroundTransform( monster ) ) {
+                        monster.transform.position = temp + monster.transform.forward * 5;
                     }
-                    if ( !setGroundTransform( item0 ) ) {
-                        item0.transform.position = temp - item0.transform.forward * 5;
+                    if ( !setGroundTransform( monster ) ) {
+                        monster.transform.position = temp - monster.transform.forward * 5;
                     }
-                    if ( !setGroundTransform( item0 ) ) {
-                        item0.transform.position = temp + item0.transform.right * 5;
+                    if ( !setGroundTransform( monster ) ) {
+                        monster.transform.position = temp + monster.transform.right * 5;
                     }
-                    if ( !setGroundTransform( item0 ) ) {
-                        item0.transform.position = temp - item0.transform.right * 5;
+                    if ( !setGroundTransform( monster ) ) {
+                        monster.transform.position = temp - monster.transform.right * 5;
                     }
-                    if ( !setGroundTransform( item0 ) ) {
-                        item0.transform.position = p.transform.position;
-                        item0.transform.rotation = p.transform.rotation;
+                    if ( !setGroundTransform( monster ) ) {
+                        monster.transform.position = p.transform.position;
+                        monster.transform.rotation = p.transform.rotation;
                     }
-                    item0.GetComponent<Enemy>().scale = 2.5f;
-                    item0.GetComponent<Enemy>().setShoot( false );
-                    item0.GetComponent<Enemy>().setType( 19 );
+                    monster.GetComponent<Enemy>().scale = 2.5f;
+                    monster.GetComponent<Enemy>().setShoot( false );
+                    monster.GetComponent<Enemy>().setType( Enemy.CACTUS );
                     break;
             }
             timeCount = 10;
@@ -2544,18 +2542,18 @@ public class Main : MonoBehaviour {
         if ( timeCreate2 > r ) {
             timeCreate2 = 0;
             for ( int i = 0; i < 2; i++ ) {
-                GameObject item0 = pool.getEnemyPool( 20 );
+                GameObject monster = pool.getEnemyPool( 20 );
                 Transform target = planet.Find( "Pos" + ( i + 1 ) );
                 Vector3 new_direction = Quaternion.AngleAxis( UnityEngine.Random.Range( 0, 360 ), target.GetChild( 0 ).up ) * target.GetChild( 0 ).forward;
-                item0.transform.position = target.GetChild( 0 ).position + new_direction * 1;
-                item0.transform.up = target.GetChild( 0 ).up;
+                monster.transform.position = target.GetChild( 0 ).position + new_direction * 1;
+                monster.transform.up = target.GetChild( 0 ).up;
 
                 Vector3 new_direction1 = Quaternion.AngleAxis( UnityEngine.Random.Range( 0, 360 ), target.GetChild( 1 ).up ) * target.GetChild( 1 ).forward;
                 Vector3 to = target.GetChild( 1 ).position + new_direction1 * 1;
 
-                item0.GetComponent<Enemy>().setShoot( true );
-                item0.GetComponent<Enemy>().setType( 20 );
-                item0.GetComponent<Enemy>().setPosTo( to );
+                monster.GetComponent<Enemy>().setShoot( true );
+                monster.GetComponent<Enemy>().setType( Enemy.CACTUS_FLY );
+                monster.GetComponent<Enemy>().setPosTo( to );
 
             }
         }
@@ -2563,7 +2561,7 @@ public class Main : MonoBehaviour {
         if ( step > 0 && storm != null ) {
             if ( !storm.activeSelf ) {
                 storm.gameObject.SetActive( true );
-                storm.GetComponent<Bullet>().setType( 21 );
+                storm.GetComponent<Bullet>().setType( Bullet.STORM );
                 storm.GetComponent<Bullet>().setLife( 100000 );
             }
         }
@@ -2604,11 +2602,11 @@ public class Main : MonoBehaviour {
                 case 14:
                 case 18:
                     if ( step == 3 ) {
-                        GameObject ob1 = pool.getBulletPool( 21 );
-                        ob1.GetComponent<Bullet>().setType( 21 );
-                        ob1.GetComponent<Bullet>().maxParticle = 50;
-                        ob1.transform.position = p.transform.position;
-                        ob1.transform.rotation = p.transform.rotation;
+                        GameObject extraStorm = pool.getBulletPool( 21 );
+                        extraStorm.GetComponent<Bullet>().setType( Bullet.STORM );
+                        extraStorm.GetComponent<Bullet>().maxParticle = 50;
+                        extraStorm.transform.position = p.transform.position;
+                        extraStorm.transform.rotation = p.transform.rotation;
                     }
                     numRand2 = 15 + difficult * 5;
 
@@ -2628,11 +2626,11 @@ public class Main : MonoBehaviour {
 
                     break;
                 case 6:
-                    GameObject ob2 = pool.getBulletPool( 21 );
-                    ob2.GetComponent<Bullet>().setType( 21 );
-                    ob2.GetComponent<Bullet>().maxParticle = 50;
-                    ob2.transform.position = p.transform.position;
-                    ob2.transform.rotation = p.transform.rotation;
+                    GameObject stormShot = pool.getBulletPool( 21 );
+                    stormShot.GetComponent<Bullet>().setType( Bullet.STORM );
+                    stormShot.GetComponent<Bullet>().maxParticle = 50;
+                    stormShot.transform.position = p.transform.position;
+                    stormShot.transform.rotation = p.transform.rotation;
                     numRand2 = 15 + difficult * 5;
                     for ( int i = 0; i < numRand2; i++ ) {
                         Vector3 pos = startTransform.position;
@@ -2647,11 +2645,11 @@ public class Main : MonoBehaviour {
                     }
                     break;
                 case 9:
-                    ob2 = pool.getBulletPool( 21 );
-                    ob2.GetComponent<Bullet>().setType( 21 );
-                    ob2.GetComponent<Bullet>().maxParticle = 50;
-                    ob2.transform.position = p.transform.position;
-                    ob2.transform.rotation = p.transform.rotation;
+                    stormShot = pool.getBulletPool( 21 );
+                    stormShot.GetComponent<Bullet>().setType( Bullet.STORM );
+                    stormShot.GetComponent<Bullet>().maxParticle = 50;
+                    stormShot.transform.position = p.transform.position;
+                    stormShot.transform.rotation = p.transform.rotation;
                     break;
                 case 7:
                 case 15:
@@ -2661,30 +2659,30 @@ public class Main : MonoBehaviour {
             timeCount = 10;
 
             if ( step == 3 || step == 6 || step == 9 || step == 12 || step == 15 ) {
-                GameObject item0 = pool.getEnemyPool( 19 );
+                GameObject monster = pool.getEnemyPool( 19 );
                 Vector3 new_direction = Quaternion.AngleAxis( UnityEngine.Random.Range( 0, 360 ), p.transform.up ) * p.transform.forward;
-                item0.transform.position = p.transform.position + new_direction * UnityEngine.Random.Range( 8, 10 ) + ( p.transform.up * 5 );
-                item0.transform.rotation = p.transform.rotation;
-                Vector3 temp = item0.transform.position;
-                if ( !setGroundTransform( item0 ) ) {
-                    item0.transform.position = temp + item0.transform.forward * 5;
+                monster.transform.position = p.transform.position + new_direction * UnityEngine.Random.Range( 8, 10 ) + ( p.transform.up * 5 );
+                monster.transform.rotation = p.transform.rotation;
+                Vector3 temp = monster.transform.position;
+                if ( !setGroundTransform( monster ) ) {
+                    monster.transform.position = temp + monster.transform.forward * 5;
                 }
-                if ( !setGroundTransform( item0 ) ) {
-                    item0.transform.position = temp - item0.transform.forward * 5;
+                if ( !setGroundTransform( monster ) ) {
+                    monster.transform.position = temp - monster.transform.forward * 5;
                 }
-                if ( !setGroundTransform( item0 ) ) {
-                    item0.transform.position = temp + item0.transform.right * 5;
+                if ( !setGroundTransform( monster ) ) {
+                    monster.transform.position = temp + monster.transform.right * 5;
                 }
-                if ( !setGroundTransform( item0 ) ) {
-                    item0.transform.position = temp - item0.transform.right * 5;
+                if ( !setGroundTransform( monster ) ) {
+                    monster.transform.position = temp - monster.transform.right * 5;
                 }
-                if ( !setGroundTransform( item0 ) ) {
-                    item0.transform.position = p.transform.position;
-                    item0.transform.rotation = p.transform.rotation;
+                if ( !setGroundTransform( monster ) ) {
+                    monster.transform.position = p.transform.position;
+                    monster.transform.rotation = p.transform.rotation;
                 }
-                item0.GetComponent<Enemy>().scale = 2.5f;
-                item0.GetComponent<Enemy>().setShoot( false );
-                item0.GetComponent<Enemy>().setType( 19 );
+                monster.GetComponent<Enemy>().scale = 2.5f;
+                monster.GetComponent<Enemy>().setShoot( false );
+                monster.GetComponent<Enemy>().setType( Enemy.CACTUS );
             }
             step++;
         }
@@ -2718,11 +2716,11 @@ public class Main : MonoBehaviour {
 
                         break;
                     }
-                    GameObject ob = pool.getBulletPool( 21 );
-                    ob.GetComponent<Bullet>().setType( 21 );
-                    ob.GetComponent<Bullet>().maxParticle = 50;
-                    ob.transform.position = p.transform.position;
-                    ob.transform.rotation = p.transform.rotation;
+                    GameObject stormShot = pool.getBulletPool( 21 );
+                    stormShot.GetComponent<Bullet>().setType( Bullet.STORM );
+                    stormShot.GetComponent<Bullet>().maxParticle = 50;
+                    stormShot.transform.position = p.transform.position;
+                    stormShot.transform.rotation = p.transform.rotation;
 
 
                     break;
@@ -2743,29 +2741,29 @@ public class Main : MonoBehaviour {
         int randomTime = 1;
         if ( timeCreate1 > randomTime && step > 0 ) {
             timeCreate1 = 0;
-            GameObject item0 = pool.getEnemyPool( 19 );
+            GameObject monster = pool.getEnemyPool( 19 );
             Vector3 new_direction = Quaternion.AngleAxis( UnityEngine.Random.Range( 0, 360 ), p.transform.up ) * p.transform.forward;
-            item0.transform.position = p.transform.position + new_direction * UnityEngine.Random.Range( 8, 10 ) + ( p.transform.up * 1 );
-            item0.transform.rotation = p.transform.rotation;
-            Vector3 temp = item0.transform.position;
-            if ( !setGroundTransform( item0 ) ) {
-                item0.transform.position = temp + item0.transform.forward * 5;
+            monster.transform.position = p.transform.position + new_direction * UnityEngine.Random.Range( 8, 10 ) + ( p.transform.up * 1 );
+            monster.transform.rotation = p.transform.rotation;
+            Vector3 temp = monster.transform.position;
+            if ( !setGroundTransform( monster ) ) {
+                monster.transform.position = temp + monster.transform.forward * 5;
             }
-            if ( !setGroundTransform( item0 ) ) {
-                item0.transform.position = temp - item0.transform.forward * 5;
+            if ( !setGroundTransform( monster ) ) {
+                monster.transform.position = temp - monster.transform.forward * 5;
             }
-            if ( !setGroundTransform( item0 ) ) {
-                item0.transform.position = temp + item0.transform.right * 5;
+            if ( !setGroundTransform( monster ) ) {
+                monster.transform.position = temp + monster.transform.right * 5;
             }
-            if ( !setGroundTransform( item0 ) ) {
-                item0.transform.position = temp - item0.transform.right * 5;
+            if ( !setGroundTransform( monster ) ) {
+                monster.transform.position = temp - monster.transform.right * 5;
             }
-            if ( !setGroundTransform( item0 ) ) {
-                item0.transform.position = p.transform.position;
-                item0.transform.rotation = p.transform.rotation;
+            if ( !setGroundTransform( monster ) ) {
+                monster.transform.position = p.transform.position;
+                monster.transform.rotation = p.transform.rotation;
             }
-            item0.GetComponent<Enemy>().setShoot( false );
-            item0.GetComponent<Enemy>().setType( 19 );
+            monster.GetComponent<Enemy>().setShoot( false );
+            monster.GetComponent<Enemy>().setType( Enemy.CACTUS );
 
         }
         timeCreate2 += Time.deltaTime;
@@ -2773,17 +2771,17 @@ public class Main : MonoBehaviour {
         if ( timeCreate2 > r ) {
             timeCreate2 = 0;
 
-            GameObject item0 = pool.getEnemyPool( 20 );
+            GameObject monster = pool.getEnemyPool( 20 );
             Transform target = planet.Find( "Pos1" );
             Vector3 new_direction = Quaternion.AngleAxis( UnityEngine.Random.Range( 0, 360 ), target.GetChild( 0 ).up ) * target.GetChild( 0 ).forward;
-            item0.transform.position = target.GetChild( 0 ).position + new_direction * 1;
-            item0.transform.up = target.GetChild( 0 ).up;
+            monster.transform.position = target.GetChild( 0 ).position + new_direction * 1;
+            monster.transform.up = target.GetChild( 0 ).up;
 
             Vector3 new_direction1 = Quaternion.AngleAxis( UnityEngine.Random.Range( 0, 360 ), target.GetChild( 1 ).up ) * target.GetChild( 1 ).forward;
             Vector3 to = target.GetChild( 1 ).position + new_direction1 * 1;
 
-            item0.GetComponent<Enemy>().setType( 20 );
-            item0.GetComponent<Enemy>().setPosTo( to );
+            monster.GetComponent<Enemy>().setType( Enemy.CACTUS_FLY );
+            monster.GetComponent<Enemy>().setPosTo( to );
         }
 
     }
@@ -2840,29 +2838,29 @@ public class Main : MonoBehaviour {
         timeCreate1 += Time.deltaTime;
         if ( timeCreate1 > timeCreate3 ) {
             timeCreate1 = 0;
-            GameObject item0 = pool.getEnemyPool( 19 );
+            GameObject monster = pool.getEnemyPool( 19 );
             Vector3 new_direction = Quaternion.AngleAxis( UnityEngine.Random.Range( 0, 360 ), p.transform.up ) * p.transform.forward;
-            item0.transform.position = p.transform.position + new_direction * UnityEngine.Random.Range( 8, 10 ) + ( p.transform.up * 1 );
-            item0.transform.rotation = p.transform.rotation;
-            Vector3 temp = item0.transform.position;
-            if ( !setGroundTransform( item0 ) ) {
-                item0.transform.position = temp + item0.transform.forward * 5;
+            monster.transform.position = p.transform.position + new_direction * UnityEngine.Random.Range( 8, 10 ) + ( p.transform.up * 1 );
+            monster.transform.rotation = p.transform.rotation;
+            Vector3 temp = monster.transform.position;
+            if ( !setGroundTransform( monster ) ) {
+                monster.transform.position = temp + monster.transform.forward * 5;
             }
-            if ( !setGroundTransform( item0 ) ) {
-                item0.transform.position = temp - item0.transform.forward * 5;
+            if ( !setGroundTransform( monster ) ) {
+                monster.transform.position = temp - monster.transform.forward * 5;
             }
-            if ( !setGroundTransform( item0 ) ) {
-                item0.transform.position = temp + item0.transform.right * 5;
+            if ( !setGroundTransform( monster ) ) {
+                monster.transform.position = temp + monster.transform.right * 5;
             }
-            if ( !setGroundTransform( item0 ) ) {
-                item0.transform.position = temp - item0.transform.right * 5;
+            if ( !setGroundTransform( monster ) ) {
+                monster.transform.position = temp - monster.transform.right * 5;
             }
-            if ( !setGroundTransform( item0 ) ) {
-                item0.transform.position = p.transform.position;
-                item0.transform.rotation = p.transform.rotation;
+            if ( !setGroundTransform( monster ) ) {
+                monster.transform.position = p.transform.position;
+                monster.transform.rotation = p.transform.rotation;
             }
-            item0.GetComponent<Enemy>().setShoot( false );
-            item0.GetComponent<Enemy>().setType( 19 );
+            monster.GetComponent<Enemy>().setShoot( false );
+            monster.GetComponent<Enemy>().setType( Enemy.CACTUS );
         }
         timeCreate2 += Time.deltaTime;
         float r = 7;
@@ -2870,35 +2868,35 @@ public class Main : MonoBehaviour {
         if ( timeCreate2 > r && step > 4 ) {
             timeCreate2 = 0;
 
-            GameObject item0 = pool.getEnemyPool( 19 );
+            GameObject monster = pool.getEnemyPool( 19 );
             Vector3 new_direction = Quaternion.AngleAxis( UnityEngine.Random.Range( 0, 360 ), p.transform.up ) * p.transform.forward;
-            item0.transform.position = p.transform.position + new_direction * UnityEngine.Random.Range( 8, 10 ) + ( p.transform.up * 5 );
-            item0.transform.rotation = p.transform.rotation;
-            Vector3 temp = item0.transform.position;
-            if ( !setGroundTransform( item0 ) ) {
-                item0.transform.position = temp + item0.transform.forward * 5;
+            monster.transform.position = p.transform.position + new_direction * UnityEngine.Random.Range( 8, 10 ) + ( p.transform.up * 5 );
+            monster.transform.rotation = p.transform.rotation;
+            Vector3 temp = monster.transform.position;
+            if ( !setGroundTransform( monster ) ) {
+                monster.transform.position = temp + monster.transform.forward * 5;
             }
-            if ( !setGroundTransform( item0 ) ) {
-                item0.transform.position = temp - item0.transform.forward * 5;
+            if ( !setGroundTransform( monster ) ) {
+                monster.transform.position = temp - monster.transform.forward * 5;
             }
-            if ( !setGroundTransform( item0 ) ) {
-                item0.transform.position = temp + item0.transform.right * 5;
+            if ( !setGroundTransform( monster ) ) {
+                monster.transform.position = temp + monster.transform.right * 5;
             }
-            if ( !setGroundTransform( item0 ) ) {
-                item0.transform.position = temp - item0.transform.right * 5;
+            if ( !setGroundTransform( monster ) ) {
+                monster.transform.position = temp - monster.transform.right * 5;
             }
-            if ( !setGroundTransform( item0 ) ) {
-                item0.transform.position = p.transform.position;
-                item0.transform.rotation = p.transform.rotation;
+            if ( !setGroundTransform( monster ) ) {
+                monster.transform.position = p.transform.position;
+                monster.transform.rotation = p.transform.rotation;
             }
-            item0.GetComponent<Enemy>().setShoot( true );
-            item0.GetComponent<Enemy>().setType( 19 );
+            monster.GetComponent<Enemy>().setShoot( true );
+            monster.GetComponent<Enemy>().setType( Enemy.CACTUS );
 
         }
         if ( step > 0 && storm != null ) {
             if ( !storm.activeSelf ) {
                 storm.gameObject.SetActive( true );
-                storm.GetComponent<Bullet>().setType( 21 );
+                storm.GetComponent<Bullet>().setType( Bullet.STORM );
                 storm.GetComponent<Bullet>().setLife( 100000 );
             }
         }
@@ -3266,7 +3264,7 @@ public class Main : MonoBehaviour {
                     break;
                 default:
                     pos = target.GetChild( 0 );
-                    RandomCreate.createMonterPortal( pos, 4, 1, eachTime, eachGroup, ( step % 2 == 0 ) ? true : false );
+                    RandomCreate.createMonterPortal( pos, 4, 1, eachTime, eachGroup, step % 2 == 0 );
                     break;
             }
             timeCount = 10;
@@ -3294,7 +3292,7 @@ public class Main : MonoBehaviour {
             Transform pos0 = planet.Find( "Portal" );
             if ( step >= 4 ) {
                 for ( int i = 0; i < pos0.childCount; i++ ) {
-                    RandomCreate.createMonterPortal( pos0.GetChild( i ), 4, 1, eachGroup, eachTime, ( i % 2 == 0 ) ? true : false );
+                    RandomCreate.createMonterPortal( pos0.GetChild( i ), 4, 1, eachGroup, eachTime, i % 2 == 0 );
                 }
             }
             timeCount = 10;
@@ -3404,7 +3402,7 @@ public class Main : MonoBehaviour {
             Transform pos1 = pos0.GetChild( step );
             for ( int i = 0; i < pos0.childCount; i++ ) {
                 pos1 = pos0.GetChild( i );
-                RandomCreate.createMonterPortal( pos1, 4, 1, eachTime, numEnemy, ( i % 3 == 0 ) ? true : false );
+                RandomCreate.createMonterPortal( pos1, 4, 1, eachTime, numEnemy, i % 3 == 0 );
             }
 
             timeCount = 10;
@@ -3831,7 +3829,7 @@ public class Main : MonoBehaviour {
         tTest += Time.deltaTime;
         if ( tTest > 0.5f ) {
             GameObject b = p.getPool().getBulletPool( 13 );
-            b.GetComponent<Bullet>().setType( 13 );
+            b.GetComponent<Bullet>().setType( Bullet.BOMB_THROW );
             b.GetComponent<Bullet>().setEnemySingleHit();
             b.GetComponent<Bullet>().setSpeed( 40 );
             b.GetComponent<Bullet>().setPool( true );
@@ -4152,7 +4150,7 @@ public class Main : MonoBehaviour {
                 }
                 if ( Input.GetKeyUp( KeyCode.Alpha3 ) ) {
                     GameObject x = p.getPool().getBulletPool( 27 );
-                    x.GetComponent<Bullet>().setType( 27 );
+                    x.GetComponent<Bullet>().setType( Bullet.ENERGY_EXPLODE );
                     x.GetComponent<Bullet>().setLife( 6 );
                     x.GetComponent<Bullet>().setPool( true );
 
