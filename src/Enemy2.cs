@@ -49,19 +49,18 @@ public class Enemy2 : MonoBehaviour
 			{
 				this.rends = GetComponentsInChildren<MeshRenderer>();
 			}
-			MeshRenderer[] array = this.rends;
-			for (int i = 0; i < array.Length; i++)
+			for (int i = 0; i < this.rends.Length; i++)
 			{
-				MeshRenderer meshRenderer = array[i];
+				MeshRenderer meshRenderer = this.rends[i];
 				Color color = meshRenderer.material.GetColor("_TintColor");
-				AnimationCurve animationCurve = AnimationCurve.Linear(0f, color.r, 1f, col.r);
-				AnimationCurve animationCurve2 = AnimationCurve.Linear(0f, color.g, 1f, col.g);
-				AnimationCurve animationCurve3 = AnimationCurve.Linear(0f, color.b, 1f, col.b);
+				AnimationCurve curveR = AnimationCurve.Linear(0f, color.r, 1f, col.r);
+				AnimationCurve curveG = AnimationCurve.Linear(0f, color.g, 1f, col.g);
+				AnimationCurve curveB = AnimationCurve.Linear(0f, color.b, 1f, col.b);
 				AnimationClip animationClip = new AnimationClip();
 				animationClip.legacy = true;
-				animationClip.SetCurve(string.Empty, typeof(Material), "_TintColor.r", animationCurve);
-				animationClip.SetCurve(string.Empty, typeof(Material), "_TintColor.g", animationCurve2);
-				animationClip.SetCurve(string.Empty, typeof(Material), "_TintColor.b", animationCurve3);
+				animationClip.SetCurve(string.Empty, typeof(Material), "_TintColor.r", curveR);
+				animationClip.SetCurve(string.Empty, typeof(Material), "_TintColor.g", curveG);
+				animationClip.SetCurve(string.Empty, typeof(Material), "_TintColor.b", curveB);
 				Animation animation = meshRenderer.gameObject.GetComponent<Animation>();
 				if (animation == null)
 				{
@@ -103,22 +102,22 @@ public class Enemy2 : MonoBehaviour
 				float magnitude = (position - originalStartPoint).magnitude;
 				this.wp = 0;
 				this.vectorPath = aBPath.vectorPath;
-				float num = 0f;
-				while (num <= magnitude)
+				float dist = 0f;
+				while (dist <= magnitude)
 				{
 					this.wp--;
-					Vector3 vector = originalStartPoint + (position - originalStartPoint) * num;
-					Vector3 vector2;
-					Vector3 b;
+					Vector3 point = originalStartPoint + (position - originalStartPoint) * dist;
+					Vector3 waypoint;
+					Vector3 offset;
 					do
 					{
 						this.wp++;
-						vector2 = this.vectorPath[this.wp];
-						vector2.y = vector.y;
-						b = vector - vector2;
+						waypoint = this.vectorPath[this.wp];
+						waypoint.y = point.y;
+						offset = point - waypoint;
 					}
-					while (b.sqrMagnitude < this.moveNextDist * this.moveNextDist && this.wp != this.vectorPath.Count - 1);
-					num += this.moveNextDist * 0.6f;
+					while (offset.sqrMagnitude < this.moveNextDist * this.moveNextDist && this.wp != this.vectorPath.Count - 1);
+					dist += this.moveNextDist * 0.6f;
 				}
 			}
 		}

@@ -144,11 +144,10 @@ public class Lib : MonoBehaviour
         int b = (rgb & 0xff);
         int g = ((rgb >> 8) & 0xff);
         int r = ((rgb >> 16) & 0xff);
-        float b1 = ((float)(b / 256f));
-        float g1 = ((float)(g / 256f));
-        float r1 = ((float)(r / 256f));
-        Color col = new Color(r1, g1, b1);
-        return col;
+        float b1 = b / 256f;
+        float g1 = g / 256f;
+        float r1 = r / 256f;
+        return new Color(r1, g1, b1);
     }
 
     public static Color GetColorByInt(int rgb, float alpha)
@@ -156,9 +155,9 @@ public class Lib : MonoBehaviour
         int b = (rgb & 0xff);
         int g = ((rgb >> 8) & 0xff);
         int r = ((rgb >> 16) & 0xff);
-        float b1 = ((float)(b / 256f));
-        float g1 = ((float)(g / 256f));
-        float r1 = ((float)(r / 256f));
+        float b1 = b / 256f;
+        float g1 = g / 256f;
+        float r1 = r / 256f;
         return new Color(r1, g1, b1) { a = alpha };
     }
 
@@ -375,12 +374,11 @@ public class Lib : MonoBehaviour
         int g = ((rgb >> 8) & 0xff);
         int r = ((rgb >> 16) & 0xff);
 
-        float b1 = (float)(b / 256f);
-        float g1 = (float)(g / 256f);
-        float r1 = (float)(r / 256f);
-        Color col = new Color(r1, g1, b1);
+        float b1 = b / 256f;
+        float g1 = g / 256f;
+        float r1 = r / 256f;
 
-        return col;
+        return new Color(r1, g1, b1);
     }
 
     /// <summary>

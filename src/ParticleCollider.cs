@@ -25,7 +25,6 @@ public class ParticleCollider : MonoBehaviour {
 			collisionEvents = new ParticleCollisionEvent[safeLength];
 
 		int numCollisionEvents = GetComponent<ParticleSystem>().GetCollisionEvents(other, collisionEvents);
-		int i = 0;
 				Vector3 pos = collisionEvents[0].intersection;
 				float d=Vector3.Distance(Main.p.transform.position,pos);
 				if(d<7){

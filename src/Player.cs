@@ -130,7 +130,7 @@ public class Player : NormalWalker
 			die ();
 		} else {
 			// Only sets the target; Update eases the on-screen bar toward it.
-			currFillHp = (float)hp / (float)maxHp;
+			currFillHp = (float)hp / maxHp;
 		}
 		
 	}

@@ -28,7 +28,7 @@ public class Splash : MonoBehaviour {
             Application.targetFrameRate = 60;
         }
         // This uses the same service coding as Setting.init: only a saved -1 means off.
-        Setting.isServiceOff = Rms.loadRMSInt("serviceOff") == -1 ? true : false;
+        Setting.isServiceOff = Rms.loadRMSInt("serviceOff") == -1;
         img = GameObject.Find("Canvas").GetComponentInChildren<Image>();
         Lib.setAlpha(img, 0);
     }

@@ -5,7 +5,7 @@ public class WaterEff : MonoBehaviour {
 	float dx, dy;
 	// Use this for initialization
 	void Start () {
-		ma = transform.gameObject.transform.GetComponent<MeshRenderer>().material;
+		ma = GetComponent<MeshRenderer>().material;
 	}
 
 	// Update is called once per frame
