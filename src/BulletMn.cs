@@ -259,9 +259,9 @@ public class BulletMn
 
             missileGun = Gun.getGun(Constant.MISSILE);
         }
-        // For the fire ball the muzzle effect must come from the gun's first child, because the
-        // fire-ball branch below plays shootEff.
-        if (type == Constant.FIRE_BALL)
+        // For the machine gun the muzzle effect must come from the gun's first child, because the
+        // machine-gun branch below plays shootEff.
+        if (type == Constant.MACHINE_GUN)
         {
             setShootEff(gun.GetChild(0));
            
@@ -269,9 +269,9 @@ public class BulletMn
 
 
 
-        // The auxiliary missile volley runs on its own timer alongside any gun except the fire
-        // ball. It only starts while the player is alive and the missile mount is active.
-        if (Player.gunUnlock >= 3 && type != Constant.FIRE_BALL)
+        // The auxiliary missile volley runs on its own timer alongside any gun except the machine
+        // gun. It only starts while the player is alive and the missile mount is active.
+        if (Player.gunUnlock >= 3 && type != Constant.MACHINE_GUN)
         {
 
             // The missile timer also uses scaled time, matching the main gun counter.
@@ -412,7 +412,7 @@ public class BulletMn
             }
 
         }
-        if (type == Constant.FIRE_BALL)
+        if (type == Constant.MACHINE_GUN)
         {
             for (int k = 0; k < 2; k++)
             {
@@ -620,7 +620,7 @@ public class BulletMn
             b.transform.RotateAround(b.transform.position, b.transform.right, UnityEngine.Random.Range(-45, 45));
             cs.setType(Constant.MISSILE);
         }
-        if (type == Constant.MACHINE_GUN)
+        if (type == Constant.SHOTGUN)
         {
             for (int j = 0; j < currGun.getNum(); j++)
             {
@@ -663,7 +663,7 @@ public class BulletMn
             effSpeed();
             shootEff.Play(true);
             Main.timeShot = getBulletSpeed(type);
-            Main.sound.PlaySound(Constant.MACHINE_GUN);
+            Main.sound.PlaySound(Constant.SHOTGUN);
 
         }
     }

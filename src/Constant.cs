@@ -5,10 +5,10 @@
 public class Constant
 {
     public const int BULLET_MACHINE = 0;
-    public const int MACHINE_GUN = 1;
+    public const int SHOTGUN = 1;
     public const int MISSILE = 2;
     public const int FLAMETHROWER = 3;
     public const int CHAINSAW = 4;
     public const int PLASMA_GUN = 5;
-    public const int FIRE_BALL = 6;
+    public const int MACHINE_GUN = 6;
 }
