@@ -560,18 +560,18 @@ public class ButtonEvent : MonoBehaviour
     
     public void showReward()
     {
-        MNPopup popup1 = new MNPopup("Message", AllText.adsAsk);
-        popup1.AddAction("Watch", new MNPopup.MNPopupAction(() => {
+        MNPopup popup = new MNPopup("Message", AllText.adsAsk);
+        popup.AddAction("Watch", new MNPopup.MNPopupAction(() => {
                         Upgrade ugs = transform.root.GetComponent<Upgrade>();
                         ugs.showVideoReward();
                     }));
-        popup1.AddAction("Close", new MNPopup.MNPopupAction(() => {
+        popup.AddAction("Close", new MNPopup.MNPopupAction(() => {
                     Debug.Log("action 2 action callback");
                 }));
-        popup1.AddDismissListener(new MNPopup.MNPopupAction(() => {
+        popup.AddDismissListener(new MNPopup.MNPopupAction(() => {
                     Debug.Log("dismiss listener");
                 }));
-        popup1.Show();
+        popup.Show();
     }
 
     public void nextHpLevel()

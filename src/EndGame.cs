@@ -102,17 +102,17 @@ public class EndGame : MonoBehaviour
                 int[][][] f = MainUI.star;
                 int n = pageLock - 1;
                 int l = MainUI.lockMap[n].Length - 1;
-                bool star1 = false;
+                bool hasStar = false;
                 for (int i = 0; i < f[n][l].Length; i++)
                 {
                     if (f[n][l][i] != 0)
                     {
-                        star1 = true;
+                        hasStar = true;
                         break;
                     }
                 }
 
-                if (!star1)
+                if (!hasStar)
                 {
                     pageBefore = false;
                 }

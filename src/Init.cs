@@ -4,10 +4,10 @@ public class Init : MonoBehaviour
 	{
 		private void Awake()
 		{
-			GameObject gameObject = Lib.loadGameObj(Lib.loadResource("prefabs/Game"));
-			gameObject.name = "Game";
-			gameObject.transform.position = Vector3.zero;
-			gameObject.SetActive(true);
+			GameObject game = Lib.loadGameObj(Lib.loadResource("prefabs/Game"));
+			game.name = "Game";
+			game.transform.position = Vector3.zero;
+			game.SetActive(true);
 			LoadResources.init();
 		}
 

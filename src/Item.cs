@@ -147,7 +147,7 @@ public class Item
         {
             case HEAL:
                 this.maxNum = 5;
-                this.coolDown = (float)5;
+                this.coolDown = 5f;
                 
                 this.price = 100 + this.num * 50 + this.level * 20;
                 this.value = 100;

@@ -424,9 +424,9 @@ public class MainUI : MonoBehaviour
         }
 
         // The Canvas object is disabled on every platform except Windows.
-        bool isMobile = Application.platform == RuntimePlatform.WindowsEditor || Application.platform == RuntimePlatform.WindowsPlayer ? true : false;
+        bool isWindows = Application.platform == RuntimePlatform.WindowsEditor || Application.platform == RuntimePlatform.WindowsPlayer;
 
-        if (isMobile == false && GameObject.Find("Canvas") != null)
+        if (isWindows == false && GameObject.Find("Canvas") != null)
         {
             GameObject.Find("Canvas").SetActive(false);
         }
@@ -485,8 +485,8 @@ public class MainUI : MonoBehaviour
 
         // These flags were saved by checkUnlock or elsewhere before the scene reloaded. While
         // either is set, the button bar stays at scale zero until ElockPage clears them.
-        jumToNextLevel = Rms.loadRMSInt("jumToNextLevel") == 1 ? true : false;
-        jumToNextPage = Rms.loadRMSInt("jumToNextPage") == 1 ? true : false;
+        jumToNextLevel = Rms.loadRMSInt("jumToNextLevel") == 1;
+        jumToNextPage = Rms.loadRMSInt("jumToNextPage") == 1;
         if (jumToNextPage)
         {
             pageToJump = Rms.loadRMSInt("pageToJump");
@@ -2033,7 +2033,7 @@ public class MainUI : MonoBehaviour
             // Raycasts are disabled so no further menu taps register during the 3-second fade.
             GetComponent<UnityEngine.UI.GraphicRaycaster>().enabled = false;
 
-            Rms.saveRMSInt("planet", (int)currPage);
+            Rms.saveRMSInt("planet", currPage);
 
             Main.difficult = difficult[currPage][currLevel];
 

@@ -23,11 +23,11 @@ public class Setting : MonoBehaviour {
     public static void init() {
         mainMusic = GameObject.Find("Main Camera").GetComponent<AudioSource>();
         // Sound and music are stored as 1 for off and -1 for on, so a missing key reads as on.
-        isSoundOff = Rms.loadRMSInt("soundOff") == 1 ? true : false;
-        isMusicOff = Rms.loadRMSInt("musicOff") == 1 ? true : false;
+        isSoundOff = Rms.loadRMSInt("soundOff") == 1;
+        isMusicOff = Rms.loadRMSInt("musicOff") == 1;
         // Service uses the opposite coding, where only -1 means off, so a never-saved key leaves
         // the service on.
-        isServiceOff = Rms.loadRMSInt("serviceOff") == -1 ? true : false;
+        isServiceOff = Rms.loadRMSInt("serviceOff") == -1;
         if (isMusicOff) {
             mainMusic.enabled = false;
         }
