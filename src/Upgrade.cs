@@ -432,10 +432,10 @@ public class Upgrade : MonoBehaviour
         {
             // Only the last ten levels light pips. A nonzero multiple of ten shows all ten pips,
             // not zero. Example: level 23 shows 3, level 20 shows 10, level 0 shows none.
-            int num = (item.getLevel() > 0 && item.getLevel() % 10 == 0) ? 10 : item.getLevel() % 10;
-            if (i < num)
+            int litPips = (item.getLevel() > 0 && item.getLevel() % 10 == 0) ? 10 : item.getLevel() % 10;
+            if (i < litPips)
             {
-                if (item.isRefresh && i == num - 1)
+                if (item.isRefresh && i == litPips - 1)
                 {
                     setEffectLevel(true, lv.GetChild(i));
                 }
@@ -637,12 +637,12 @@ public class Upgrade : MonoBehaviour
                 for (int j = 0; j < lv.childCount; j++)
                 {
                     // Same pip rule as for items: level 30 lights 10 pips, level 31 lights 1.
-                    int num = (gun.getLevel() > 0 && gun.getLevel() % 10 == 0) ? 10 : gun.getLevel() % 10;
-                    if (j < num)
+                    int litPips = (gun.getLevel() > 0 && gun.getLevel() % 10 == 0) ? 10 : gun.getLevel() % 10;
+                    if (j < litPips)
                     {
                         // The upgrade effect plays once on the top pip. The saved "updateNew" flag
                         // is then cleared so the effect does not return after init.
-                        if (gun.isRefresh && j == num - 1)
+                        if (gun.isRefresh && j == litPips - 1)
                         {
                             setEffectLevel(true, lv.GetChild(j));
                             gun.isRefresh = false;
